@@ -1,0 +1,55 @@
+using Android.Bluetooth;
+using Android.OS;
+using WildlifeCamera.Interfaces.Native;
+using Android.App;
+using Android.Content;
+
+namespace WildlifeCamera.Droid.Helpers
+{
+    public class Bluetooth : IBluetooth
+    {
+        /// <summary>
+        /// Does nothing when the device has no adapter or Bluetooth is already on.
+        /// </summary>
+        public void EnableBluetooth()
+        {
+            bool blueToothSettingAdapterIsOn = false;
+
+            BluetoothAdapter blAdapter = BluetoothAdapter.DefaultAdapter;
+            if (blAdapter != null)
+            {
+                if (!blAdapter.IsEnabled)
+                {
+                    // Enable only starts the switch; the result says whether it began, not that
+                    // the adapter is on.
+                    blueToothSettingAdapterIsOn = blAdapter.Enable();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Mirrors EnableBluetooth: no adapter or already off means no call.
+        /// </summary>
+        public void DisableBluetooth()
+        {
+            bool blueToothSettingAdapterIsOn = false;
+
+            BluetoothAdapter blAdapter = BluetoothAdapter.DefaultAdapter;
+            if (blAdapter != null)
+            {
+                if (blAdapter.IsEnabled)
+                {
+                    blueToothSettingAdapterIsOn = blAdapter.Disable();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Checks for Bluetooth Low Energy only, apart from classic Bluetooth.
+        /// </summary>
+        public bool SupportsBle()
+        {
+            return Application.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetoothLe);
+        }
+    }
+}
