@@ -1,8 +1,6 @@
 using System.Security.Cryptography;
 using Xamarin.Forms;
-using WildlifeCamera.Controls;
 using WildlifeCamera.Pages;
-using WildlifeCamera.Utils;
 using WildlifeCamera.ViewModels;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using WildlifeCamera.Models;
@@ -10,7 +8,8 @@ using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera
 {
-  public partial class App : Application
+  [XamlCompilation(XamlCompilationOptions.Compile)]
+  public partial class App : Xamarin.Forms.Application
     {
         public const string CrashReportEnabled = "crashReportEnabled";
 

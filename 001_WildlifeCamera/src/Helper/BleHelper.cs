@@ -1,4 +1,5 @@
 using WildlifeCamera.Models;
+using Plugin.BLE.Abstractions;
 using Plugin.BLE.Abstractions.EventArgs;
 using Plugin.BLE.Abstractions.Contracts;
 using System;

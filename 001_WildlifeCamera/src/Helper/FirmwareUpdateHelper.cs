@@ -108,6 +108,26 @@ namespace WildlifeCamera.Helper
             return cameraShippedVersion;
         }
 
+        /// <summary>
+        /// Uploads the WiFi firmware image shipped with the app to the camera set in
+        /// RestHelper.NeededMacAddress. Throws when the image is missing or the upload fails; the
+        /// camera restarts its WiFi afterwards.
+        /// </summary>
+        public async Task UploadShippedWifiFirmwareAsync(CancellationToken cancellationToken = new CancellationToken())
+        {
+            byte[] firmware;
+
+            var assembly = GetType().GetTypeInfo().Assembly;
+            using (Stream stream = assembly.GetManifestResourceStream("WildlifeCamera.Resources.Firmware.Wifi_Firmware.bin"))
+            using (MemoryStream ms = new MemoryStream())
+            {
+                await stream.CopyToAsync(ms);
+                firmware = ms.ToArray();
+            }
+
+            await RestHelper.Instance.UpdateWifiFirmwareAsync(new ByteArrayContent(firmware), cancellationToken);
+        }
+
         public bool CheckWifiUpdateAvailable(string wifiCurrentVersion, string wifiShippedVersion)
         {
             try

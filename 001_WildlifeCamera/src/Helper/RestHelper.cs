@@ -22,7 +22,7 @@ namespace WildlifeCamera.Helper
 
         /// <summary>
         /// Fixed address on the camera's own WiFi network, so every request goes to whichever
-        /// camera the phone is joined to.
+        /// camera the phone is joined to. The environment variable WILDLIFE_CAMERA_URL replaces it.
         /// </summary>
         public const string BaseUrl = "http://192.168.4.1";
 
@@ -35,7 +35,7 @@ namespace WildlifeCamera.Helper
 
         public RestHelper()
         {
-            _restApi = RestService.For<IRestService>(BaseUrl);
+            _restApi = RestService.For<IRestService>(Environment.GetEnvironmentVariable("WILDLIFE_CAMERA_URL") ?? BaseUrl, new RefitSettings(new NewtonsoftJsonContentSerializer()) { Buffered = true });
         }
 
         public static RestHelper Instance

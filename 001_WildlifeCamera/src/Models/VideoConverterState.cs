@@ -1,13 +1,14 @@
 namespace WildlifeCamera.Models
 {
     /// <summary>
-    /// States reported by the video converter; Eos is end of stream.
+    /// States reported by the video converter; Running while it converts, Eos is end of stream.
     /// </summary>
     public enum VideoConverterState
     {
         Ready,
         Playing,
         Paused,
-        Eos
+        Eos,
+        Running
     }
 }

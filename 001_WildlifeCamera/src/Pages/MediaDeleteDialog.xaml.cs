@@ -73,7 +73,7 @@ namespace WildlifeCamera.Pages
             string errorMessage = ErrorHelper.ReportError(e);
 
             // Show error
-            await DisplayAlert(Resources.Localization.AppResources.Error_Title, errorMessage, Resources.Localization.AppResources.Error_OK);
+            await DisplayAlert(WildlifeCamera.Resources.Localization.AppResources.Error_Title, errorMessage, WildlifeCamera.Resources.Localization.AppResources.Error_OK);
         }
     }
 }

@@ -1,5 +1,3 @@
-using WildlifeCamera.Repository;
-using WildlifeCamera.Repository.Entities;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

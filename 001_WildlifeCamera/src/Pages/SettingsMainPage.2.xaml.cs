@@ -7,9 +7,10 @@ using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera.Pages
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsMainPage : BaseContentPage
     {
+        private SettingsMainViewModel _vm;
+
         /// <summary>
         /// Children are added in order, so the scroll button sits above the scroll view in the
         /// grid.

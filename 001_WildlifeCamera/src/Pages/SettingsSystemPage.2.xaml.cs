@@ -7,9 +7,10 @@ using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SettingsSystemPage : BaseContentPage
     {
+        private SettingsSystemViewModel _vm;
+
         private const string SwitchOnColorIos = "#2693ff";
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using WildlifeCamera.Core.Pages;
 using WildlifeCamera.Resources.Localization;
 using WildlifeCamera.Helper;
 using WildlifeCamera.ViewModels.Settings;

@@ -34,7 +34,7 @@ namespace WildlifeCamera.Pages
     {
       // ReportError turns the event arguments into the localized text shown in the alert.
       string errorMessage = ErrorHelper.ReportError(e);
-      await DisplayAlert(Resources.Localization.AppResources.Error_Title, errorMessage, Resources.Localization.AppResources.Error_OK);
+      await DisplayAlert(WildlifeCamera.Resources.Localization.AppResources.Error_Title, errorMessage, WildlifeCamera.Resources.Localization.AppResources.Error_OK);
     }
 
     /// <summary>

@@ -51,5 +51,13 @@ namespace WildlifeCamera.Droid.Helpers
         {
             return Application.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetoothLe);
         }
+
+        /// <summary>
+        /// Checks for classic Bluetooth.
+        /// </summary>
+        public bool SupportsBt()
+        {
+            return Application.Context.PackageManager.HasSystemFeature(Android.Content.PM.PackageManager.FeatureBluetooth);
+        }
     }
 }

@@ -165,6 +165,15 @@ namespace WildlifeCamera.Droid.Helpers
             UpdateGallery(destinationFilePath);
         }
 
+        /// <summary>
+        /// True when the app may write to the shared Pictures and Movies folders.
+        /// </summary>
+        public Task<bool> IsStoragePermissionAllowedAsync()
+        {
+            var status = Android.App.Application.Context.CheckSelfPermission(Android.Manifest.Permission.WriteExternalStorage);
+            return Task.FromResult(status == Android.Content.PM.Permission.Granted);
+        }
+
         #region Helper
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Plugin.BLE.Abstractions.Contracts;
 using System;
 using WildlifeCamera.Models;
-using WildlifeCamera.Pages.Bluetooth.Step5;
 using WildlifeCamera.ViewModels.Bluetooth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

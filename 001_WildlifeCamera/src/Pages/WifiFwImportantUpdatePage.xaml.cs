@@ -20,7 +20,7 @@ namespace WildlifeCamera.Pages {
         
         async void ShowErrorAsync(object sender, WildlifeCamera.Models.CustomErrorEventArgs e) {
             string errorMessage = Helper.ErrorHelper.ReportError(e);
-            await DisplayAlert(Resources.Localization.AppResources.Error_Title, errorMessage, Resources.Localization.AppResources.Error_OK);
+            await DisplayAlert(WildlifeCamera.Resources.Localization.AppResources.Error_Title, errorMessage, WildlifeCamera.Resources.Localization.AppResources.Error_OK);
             await Xamarin.Forms.Application.Current.MainPage.Navigation.PopToRootAsync();
         }
     }

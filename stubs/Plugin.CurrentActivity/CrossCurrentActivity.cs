@@ -1,0 +1,28 @@
+// Stand-in for Plugin.CurrentActivity: keeps the activity the app registered as current.
+using Android.App;
+using Android.OS;
+
+namespace Plugin.CurrentActivity
+{
+    public interface ICurrentActivity
+    {
+        Activity Activity { get; set; }
+
+        void Init(Activity activity, Bundle bundle);
+    }
+
+    public static class CrossCurrentActivity
+    {
+        public static ICurrentActivity Current { get; } = new CurrentActivityImplementation();
+    }
+
+    internal sealed class CurrentActivityImplementation : ICurrentActivity
+    {
+        public Activity Activity { get; set; }
+
+        public void Init(Activity activity, Bundle bundle)
+        {
+            Activity = activity;
+        }
+    }
+}
