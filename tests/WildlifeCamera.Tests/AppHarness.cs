@@ -22,14 +22,19 @@ namespace WildlifeCamera.Tests
         #region Fields
 
         private readonly Dictionary<string, string> _savedEnvironment = new Dictionary<string, string>();
+        private readonly bool _ownsHome;
 
         #endregion
 
         #region Constructors
 
-        public AppHarness(IDictionary<string, string> environment = null)
+        /// <summary>
+        /// A given home is reused (an app restart) and left in place on Dispose.
+        /// </summary>
+        public AppHarness(IDictionary<string, string> environment = null, string home = null)
         {
-            Home = Path.Combine(Path.GetTempPath(), "wildlifecamera-test-" + Guid.NewGuid().ToString("N"));
+            _ownsHome = home == null;
+            Home = home ?? Path.Combine(Path.GetTempPath(), "wildlifecamera-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
 
             var variables = new Dictionary<string, string>(environment ?? new Dictionary<string, string>()) { ["HOME"] = Home };
@@ -96,7 +101,10 @@ namespace WildlifeCamera.Tests
             }
             try
             {
-                Directory.Delete(Home, true);
+                if (_ownsHome)
+                {
+                    Directory.Delete(Home, true);
+                }
             }
             catch (IOException)
             {
