@@ -19,6 +19,8 @@ namespace FFImageLoading.Forms
     public class CachedImage : View
     {
         private static readonly Dictionary<string, byte[]> MemoryCache = new Dictionary<string, byte[]>();
+        /// <summary>Like the library's scheduler, only a few loads run at once.</summary>
+        private static readonly SemaphoreSlim Loads = new SemaphoreSlim(2);
         private int _loadVersion;
 
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(CachedImage), null, propertyChanged: OnSourceChanged);
@@ -91,7 +93,17 @@ namespace FFImageLoading.Forms
                     if (key != null)
                         MemoryCache.TryGetValue(key, out bytes);
                 if (bytes == null)
-                    bytes = await Task.Run(() => ReadAsync(source));
+                {
+                    await Loads.WaitAsync();
+                    try
+                    {
+                        bytes = await Task.Run(() => ReadAsync(source));
+                    }
+                    finally
+                    {
+                        Loads.Release();
+                    }
+                }
             }
             catch (Exception)
             {

@@ -87,21 +87,32 @@ namespace WildlifeCamera.Tests
         }
 
         /// <summary>
-        /// Adds the camera through the whole wizard (automatic WiFi) and waits for the start page
-        /// to list it.
+        /// Adds the camera through the whole wizard, with the automatic WiFi path or the manual one
+        /// (the user joins in Android's WiFi settings), and waits for the start page to list it
+        /// under the given name (the camera's own by default).
         /// </summary>
-        public void Pair()
+        public void Pair(bool manualWifi = false, string listedName = null)
         {
             StartPairing(Password);
-            App.WaitFor(AppResources.Ble_Wizard_Step_5_Headline_Ok);
+            App.WaitFor(AppResources.Ble_Wizard_Step_5_Headline_Ok, 30);
             App.Execute("tap " + AppResources.Ble_Wizard_Step_5_Next_Ok);
-            App.WaitFor(AppResources.Wifi_Wizard_Step_1_Next);
+            App.WaitFor(AppResources.Wifi_Wizard_Step_1_Next, 30);
             App.Execute("tap " + AppResources.Wifi_Wizard_Step_1_Next);
-            // Step 3 (the automatic join) shows no headline of step 4, whose page equals the
+            if (manualWifi)
+            {
+                App.WaitFor(screen => screen.Contains(AppResources.Wifi_Wizard_Step_2_Headline) && screen.Contains("[ " + AppResources.Wifi_Wizard_Step_2_Next + " ]\n"), 30);
+                App.Execute("tap " + AppResources.Wifi_Wizard_Step_2_Next);
+                App.WaitFor("join SSID PASSWORD", 30);
+                App.Execute($"join {Camera.Name} {Password}");
+                App.WaitFor("Connected to " + Camera.Name, 30);
+                App.Execute("back");
+            }
+
+            // The automatic join (step 3) shows no headline of step 4, whose page equals the
             // Bluetooth success page.
             App.WaitFor(screen => screen.Contains(AppResources.Wifi_Wizard_Step_4_Headline_Ok) && screen.Contains("[ " + AppResources.Wifi_Wizard_Step_4_Next_Ok + " ]\n"), 30);
             App.Execute("tap " + AppResources.Wifi_Wizard_Step_4_Next_Ok);
-            App.WaitFor(Camera.Name + " (tap)");
+            App.WaitFor((listedName ?? Camera.Name) + " (tap)", 30);
         }
 
         public void Dispose()

@@ -25,7 +25,7 @@ namespace WildlifeCamera.Tests
                 session.Camera.Settings["timing"]["start1"] = "06:30";
                 session.Camera.Settings["timeout"]["advertising"] = 45;
 
-                PairAndWaitForStartPage(session, false, "Garten Nord");
+                session.Pair(false, "Garten Nord");
 
                 using (var db = new DatabaseConnector())
                 {
@@ -49,7 +49,7 @@ namespace WildlifeCamera.Tests
         {
             using (var session = new CameraSession(new Dictionary<string, string> { ["ANDROID_SDK_INT"] = "29" }))
             {
-                PairAndWaitForStartPage(session, true, session.Camera.Name);
+                session.Pair(true);
 
                 using (var db = new DatabaseConnector())
                 {
@@ -99,33 +99,6 @@ namespace WildlifeCamera.Tests
                     Assert.Empty(db.GetDevicesAsync().Result);
                 }
             }
-        }
-
-        /// <summary>
-        /// Runs the wizard with the right password through the automatic or the manual WiFi path
-        /// and waits for the start page to list the camera under the given name.
-        /// </summary>
-        private static void PairAndWaitForStartPage(CameraSession session, bool manualWifi, string listedName)
-        {
-            var app = session.App;
-            session.StartPairing(CameraSession.Password);
-            app.WaitFor(AppResources.Ble_Wizard_Step_5_Headline_Ok, 30);
-            app.Execute("tap " + AppResources.Ble_Wizard_Step_5_Next_Ok);
-            app.WaitFor(AppResources.Wifi_Wizard_Step_1_Next, 30);
-            app.Execute("tap " + AppResources.Wifi_Wizard_Step_1_Next);
-            if (manualWifi)
-            {
-                app.WaitFor(screen => screen.Contains(AppResources.Wifi_Wizard_Step_2_Headline) && screen.Contains("[ " + AppResources.Wifi_Wizard_Step_2_Next + " ]\n"), 30);
-                app.Execute("tap " + AppResources.Wifi_Wizard_Step_2_Next);
-                app.WaitFor("join SSID PASSWORD", 30);
-                app.Execute($"join {session.Camera.Name} {CameraSession.Password}");
-                app.WaitFor("Connected to " + session.Camera.Name, 30);
-                app.Execute("back");
-            }
-
-            app.WaitFor(screen => screen.Contains(AppResources.Wifi_Wizard_Step_4_Headline_Ok) && screen.Contains("[ " + AppResources.Wifi_Wizard_Step_4_Next_Ok + " ]\n"), 30);
-            app.Execute("tap " + AppResources.Wifi_Wizard_Step_4_Next_Ok);
-            app.WaitFor(listedName + " (tap)", 30);
         }
 
         private static void AssertSettingsAreTheCameras(CameraSession session, Models.Database.DbSettings settings)

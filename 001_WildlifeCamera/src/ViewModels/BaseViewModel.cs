@@ -35,6 +35,11 @@ namespace WildlifeCamera.ViewModels
         protected const int BusyTimeoutInMs = 150000;
 
         /// <summary>
+        /// Upload and flashing of a firmware image take longer than a plain REST call.
+        /// </summary>
+        private const int UploadTimeoutInMs = 120000;
+
+        /// <summary>
         /// Pause between two /files/busy requests while the camera is busy.
         /// </summary>
         private const int BusyPollIntervalInMs = 1000;
@@ -140,6 +145,28 @@ namespace WildlifeCamera.ViewModels
         {
             while ((await RestHelper.Instance.GetBusy(cancellationToken)).Busy)
                 await Task.Delay(BusyPollIntervalInMs, cancellationToken);
+        }
+
+        /// <summary>
+        /// Uploads the shipped WiFi firmware with the screen kept on, then runs done on the main
+        /// thread; the camera restarts its WiFi. Leaving the page cancels the upload.
+        /// </summary>
+        protected async Task UploadShippedWifiFirmwareAsync(Action done)
+        {
+            SystemFunctionsHelper.SetWakeLock(true);
+            try
+            {
+                await FirmwareUpdateHelper.Instance.UploadShippedWifiFirmwareAsync(NewJobToken(UploadTimeoutInMs));
+                RaiseOnMainThread(done);
+            }
+            catch (Exception ex)
+            {
+                RaiseError(ex);
+            }
+            finally
+            {
+                SystemFunctionsHelper.SetWakeLock(false);
+            }
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.Threading.Tasks;
 using System.Windows.Input;
 using WildlifeCamera.Helper;
 using Xamarin.Forms;
@@ -13,15 +12,6 @@ namespace WildlifeCamera.ViewModels
     /// </summary>
     public class WifiFwImportantUpdateViewModel : BaseViewModel
     {
-        #region *** Constants ***
-
-        /// <summary>
-        /// Upload and flashing of the image take longer than a plain REST call.
-        /// </summary>
-        private const int UploadTimeoutInMs = 120000;
-
-        #endregion
-
         #region *** Events ***
 
         public event EventHandler<EventArgs> OnNavigateBackToRoot;
@@ -42,32 +32,7 @@ namespace WildlifeCamera.ViewModels
         {
             CreateCommand = new Command(ResumeJobs);
             DisappearingCommand = new Command(CancelJobs);
-            UpdateWifiFirmwareCommand = new ThrottledCommandAsync(UpdateWifiFirmwareAsync);
-        }
-
-        #endregion
-
-        #region *** Private and Protected Methods ***
-
-        /// <summary>
-        /// The screen stays on during the upload; leaving the page cancels it.
-        /// </summary>
-        private async Task UpdateWifiFirmwareAsync()
-        {
-            SystemFunctionsHelper.SetWakeLock(true);
-            try
-            {
-                await FirmwareUpdateHelper.Instance.UploadShippedWifiFirmwareAsync(NewJobToken(UploadTimeoutInMs));
-                RaiseOnMainThread(() => OnNavigateBackToRoot?.Invoke(this, EventArgs.Empty));
-            }
-            catch (Exception ex)
-            {
-                RaiseError(ex);
-            }
-            finally
-            {
-                SystemFunctionsHelper.SetWakeLock(false);
-            }
+            UpdateWifiFirmwareCommand = new ThrottledCommandAsync(() => UploadShippedWifiFirmwareAsync(() => OnNavigateBackToRoot?.Invoke(this, EventArgs.Empty)));
         }
 
         #endregion

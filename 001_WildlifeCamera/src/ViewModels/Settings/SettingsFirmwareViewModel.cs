@@ -11,15 +11,6 @@ namespace WildlifeCamera.ViewModels.Settings
     /// </summary>
     public class SettingsFirmwareViewModel : SettingsBaseViewModel
     {
-        #region *** Constants ***
-
-        /// <summary>
-        /// Upload and flashing of the image take longer than a plain REST call.
-        /// </summary>
-        private const int UploadTimeoutInMs = 120000;
-
-        #endregion
-
         #region *** Fields ***
 
         private string _wifiCurrentVersion;
@@ -43,7 +34,7 @@ namespace WildlifeCamera.ViewModels.Settings
 
         public SettingsFirmwareViewModel()
         {
-            UpdateWifiFirmwareCommand = new ThrottledCommandAsync(UpdateWifiFirmwareAsync);
+            UpdateWifiFirmwareCommand = new ThrottledCommandAsync(() => UploadShippedWifiFirmwareAsync(() => OnNavigateBackToRoot?.Invoke(this, EventArgs.Empty)));
         }
 
         #endregion
@@ -112,29 +103,6 @@ namespace WildlifeCamera.ViewModels.Settings
             catch (Exception ex)
             {
                 RaiseError(ex);
-            }
-        }
-
-        /// <summary>
-        /// Uploads the shipped WiFi firmware with the screen kept on. The camera restarts its WiFi,
-        /// so the app returns to the start page.
-        /// </summary>
-        private async Task UpdateWifiFirmwareAsync()
-        {
-            SystemFunctionsHelper.SetWakeLock(true);
-
-            try
-            {
-                await FirmwareUpdateHelper.Instance.UploadShippedWifiFirmwareAsync(NewJobToken(UploadTimeoutInMs));
-                RaiseOnMainThread(() => OnNavigateBackToRoot?.Invoke(this, EventArgs.Empty));
-            }
-            catch (Exception ex)
-            {
-                RaiseError(ex);
-            }
-            finally
-            {
-                SystemFunctionsHelper.SetWakeLock(false);
             }
         }
 
