@@ -1,4 +1,4 @@
-// Stand-in for AuditApp.Android's Play Store rating prompt: keeps its rules and texts; it never prompts and never reports a rating.
+// Stand-in for AuditApp.Android's Play Store rating prompt: keeps its rules; it never prompts and never reports a rating.
 using System;
 
 namespace AuditApp.Android
@@ -19,23 +19,11 @@ namespace AuditApp.Android
 
         public bool IgnoreAppVersions { get; set; }
 
-        public string Title { get; private set; }
-
-        public string LaterButton { get; private set; }
-
-        public string DontRemindButton { get; private set; }
-
-        public string ReviewButton { get; private set; }
-
         /// <summary>
-        /// Sets the prompt's texts.
+        /// The prompt's texts; the stand-in never shows the prompt, so it does not keep them.
         /// </summary>
         public void Localize(string title, string laterButton, string dontRemindButton, string reviewButton)
         {
-            Title = title;
-            LaterButton = laterButton;
-            DontRemindButton = dontRemindButton;
-            ReviewButton = reviewButton;
         }
     }
 }

@@ -222,7 +222,6 @@ namespace CameraStandIn
             {
                 ["id"] = Id,
                 ["name"] = Name,
-                ["rssi"] = -60,
                 ["manufacturerData"] = Convert.ToBase64String(ManufacturerData),
                 ["services"] = new JsonArray(new JsonObject
                 {

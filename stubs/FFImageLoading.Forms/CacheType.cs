@@ -6,9 +6,6 @@ namespace FFImageLoading.Cache
     /// </summary>
     public enum CacheType
     {
-        Memory,
-        Disk,
-        All,
         None
     }
 }

@@ -12,16 +12,14 @@ namespace FFImageLoading.Forms
 {
     /// <summary>
     /// A view that loads its Source off the main thread: a stream source's delegate is run and the
-    /// bytes are kept in ImageBytes (and in a memory cache under the CacheKeyFactory key unless
-    /// CacheType is None); an empty or failed load shows ErrorPlaceholder instead. Shown holds
-    /// what is on display.
+    /// bytes are kept in a memory cache under the CacheKeyFactory key unless CacheType is None.
+    /// The text screen draws no image, so the placeholders are only kept.
     /// </summary>
     public class CachedImage : View
     {
         private static readonly Dictionary<string, byte[]> MemoryCache = new Dictionary<string, byte[]>();
         /// <summary>Like the library's scheduler, only a few loads run at once.</summary>
         private static readonly SemaphoreSlim Loads = new SemaphoreSlim(2);
-        private int _loadVersion;
 
         public static readonly BindableProperty SourceProperty = BindableProperty.Create(nameof(Source), typeof(ImageSource), typeof(CachedImage), null, propertyChanged: OnSourceChanged);
         public static readonly BindableProperty ErrorPlaceholderProperty = BindableProperty.Create(nameof(ErrorPlaceholder), typeof(ImageSource), typeof(CachedImage), null);
@@ -40,12 +38,6 @@ namespace FFImageLoading.Forms
         public bool InvalidateLayoutAfterLoaded { get => (bool)GetValue(InvalidateLayoutAfterLoadedProperty); set => SetValue(InvalidateLayoutAfterLoadedProperty, value); }
         public Aspect Aspect { get => (Aspect)GetValue(AspectProperty); set => SetValue(AspectProperty, value); }
         public List<ITransformation> Transformations { get => (List<ITransformation>)GetValue(TransformationsProperty); set => SetValue(TransformationsProperty, value); }
-
-        /// <summary>The bytes of the last successful load; null while loading or after an error.</summary>
-        public byte[] ImageBytes { get; private set; }
-
-        /// <summary>What the view shows: the loaded image, or a placeholder.</summary>
-        public ImageSource Shown { get; private set; }
 
         protected override void OnBindingContextChanged()
         {
@@ -76,13 +68,9 @@ namespace FFImageLoading.Forms
 
         private async void Load()
         {
-            int version = ++_loadVersion;
             var source = Source;
-            ImageBytes = null;
-            Shown = LoadingPlaceholder;
             if (source == null)
             {
-                Shown = null;
                 return;
             }
             string key = CacheType == global::FFImageLoading.Cache.CacheType.None ? null : CacheKeyFactory?.GetKey(source, BindingContext);
@@ -109,18 +97,11 @@ namespace FFImageLoading.Forms
             {
                 bytes = null;
             }
-            if (version != _loadVersion)
-                return;
             if (bytes == null || bytes.Length == 0)
-            {
-                Shown = ErrorPlaceholder;
                 return;
-            }
             if (key != null)
                 lock (MemoryCache)
                     MemoryCache[key] = bytes;
-            ImageBytes = bytes;
-            Shown = ImageSource.FromStream(() => new MemoryStream(bytes));
             if (InvalidateLayoutAfterLoaded)
                 InvalidateMeasure();
         }

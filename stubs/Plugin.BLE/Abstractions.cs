@@ -6,9 +6,6 @@ namespace Plugin.BLE.Abstractions
     public enum BluetoothState
     {
         Unknown,
-        Unavailable,
-        Unauthorized,
-        TurningOn,
         On,
         TurningOff,
         Off
@@ -17,9 +14,7 @@ namespace Plugin.BLE.Abstractions
     public enum DeviceState
     {
         Disconnected,
-        Connecting,
-        Connected,
-        Limited
+        Connected
     }
 
     public enum AdvertisementRecordType
@@ -47,9 +42,6 @@ namespace Plugin.BLE.Abstractions
     /// </summary>
     public struct ConnectParameters
     {
-        public ConnectParameters(bool autoConnect = false, bool forceBleTransport = false)
-        {
-        }
     }
 }
 
@@ -57,24 +49,17 @@ namespace Plugin.BLE.Abstractions.EventArgs
 {
     public class BluetoothStateChangedArgs : System.EventArgs
     {
-        public BluetoothStateChangedArgs(BluetoothState oldState, BluetoothState newState)
+        public BluetoothStateChangedArgs(BluetoothState newState)
         {
-            OldState = oldState;
             NewState = newState;
         }
 
-        public BluetoothState OldState { get; }
         public BluetoothState NewState { get; }
     }
 
     public class DeviceEventArgs : System.EventArgs
     {
         public Contracts.IDevice Device { get; set; }
-    }
-
-    public class DeviceErrorEventArgs : DeviceEventArgs
-    {
-        public string ErrorMessage { get; set; }
     }
 }
 

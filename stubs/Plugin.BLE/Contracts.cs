@@ -11,8 +11,6 @@ namespace Plugin.BLE.Abstractions.Contracts
     {
         event EventHandler<BluetoothStateChangedArgs> StateChanged;
         BluetoothState State { get; }
-        bool IsAvailable { get; }
-        bool IsOn { get; }
         IAdapter Adapter { get; }
     }
 
@@ -21,8 +19,6 @@ namespace Plugin.BLE.Abstractions.Contracts
         event EventHandler<DeviceEventArgs> DeviceDiscovered;
         event EventHandler<DeviceEventArgs> DeviceConnected;
         event EventHandler<DeviceEventArgs> DeviceDisconnected;
-        event EventHandler<DeviceErrorEventArgs> DeviceConnectionLost;
-        event EventHandler ScanTimeoutElapsed;
 
         bool IsScanning { get; }
         /// <summary>
@@ -30,9 +26,8 @@ namespace Plugin.BLE.Abstractions.Contracts
         /// </summary>
         int ScanTimeout { get; set; }
         IReadOnlyList<IDevice> DiscoveredDevices { get; }
-        IReadOnlyList<IDevice> ConnectedDevices { get; }
 
-        Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default);
+        Task StartScanningForDevicesAsync(Guid[] serviceUuids = null);
         Task StopScanningForDevicesAsync();
         Task ConnectToDeviceAsync(IDevice device, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default);
         Task<IDevice> ConnectToKnownDeviceAsync(Guid deviceGuid, ConnectParameters connectParameters = default, CancellationToken cancellationToken = default);
@@ -43,7 +38,6 @@ namespace Plugin.BLE.Abstractions.Contracts
     {
         Guid Id { get; }
         string Name { get; }
-        int Rssi { get; }
         DeviceState State { get; }
         IList<AdvertisementRecord> AdvertisementRecords { get; }
         Task<IService> GetServiceAsync(Guid id, CancellationToken cancellationToken = default);
@@ -51,17 +45,11 @@ namespace Plugin.BLE.Abstractions.Contracts
 
     public interface IService
     {
-        Guid Id { get; }
-        IDevice Device { get; }
         Task<ICharacteristic> GetCharacteristicAsync(Guid id);
     }
 
     public interface ICharacteristic
     {
-        Guid Id { get; }
-        byte[] Value { get; }
-        bool CanRead { get; }
-        bool CanWrite { get; }
         Task<byte[]> ReadAsync(CancellationToken cancellationToken = default);
         Task<bool> WriteAsync(byte[] data, CancellationToken cancellationToken = default);
     }

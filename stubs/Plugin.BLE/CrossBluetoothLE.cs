@@ -38,15 +38,13 @@ namespace Plugin.BLE
                 {
                     _adapter.DisconnectAll();
                 }
-                StateChanged?.Invoke(this, new BluetoothStateChangedArgs(newState == BluetoothState.On ? BluetoothState.Off : BluetoothState.On, newState));
+                StateChanged?.Invoke(this, new BluetoothStateChangedArgs(newState));
             };
         }
 
         public event EventHandler<BluetoothStateChangedArgs> StateChanged;
 
         public BluetoothState State => BluetoothAdapter.DefaultAdapter.IsEnabled ? BluetoothState.On : BluetoothState.Off;
-        public bool IsAvailable => true;
-        public bool IsOn => State == BluetoothState.On;
         public IAdapter Adapter => _adapter;
     }
 
@@ -95,7 +93,6 @@ namespace Plugin.BLE
     {
         public Guid Id { get; set; }
         public string Name { get; set; }
-        public int Rssi { get; set; }
         public byte[] ManufacturerData { get; set; }
         public List<GattService> Services { get; set; }
     }
@@ -123,18 +120,15 @@ namespace Plugin.BLE
         public event EventHandler<DeviceEventArgs> DeviceDiscovered;
         public event EventHandler<DeviceEventArgs> DeviceConnected;
         public event EventHandler<DeviceEventArgs> DeviceDisconnected;
-        public event EventHandler<DeviceErrorEventArgs> DeviceConnectionLost;
-        public event EventHandler ScanTimeoutElapsed;
 
         public bool IsScanning { get; private set; }
         public int ScanTimeout { get; set; } = 10000;
         public IReadOnlyList<IDevice> DiscoveredDevices => _discovered.ToList();
-        public IReadOnlyList<IDevice> ConnectedDevices => _connected.ToList();
 
         /// <summary>
         /// Reports each camera in range once, then runs until ScanTimeout elapses or scanning is stopped.
         /// </summary>
-        public async Task StartScanningForDevicesAsync(Guid[] serviceUuids = null, Func<IDevice, bool> deviceFilter = null, bool allowDuplicatesKey = false, CancellationToken cancellationToken = default)
+        public async Task StartScanningForDevicesAsync(Guid[] serviceUuids = null)
         {
             if (IsScanning)
             {
@@ -142,23 +136,20 @@ namespace Plugin.BLE
             }
             IsScanning = true;
             _discovered.Clear();
-            _scanCancellation = CancellationTokenSource.CreateLinkedTokenSource(cancellationToken);
+            _scanCancellation = new CancellationTokenSource();
             var token = _scanCancellation.Token;
             try
             {
                 foreach (var advertisement in await Radio.GetAsync("/scan", token))
                 {
                     var device = Known(advertisement);
-                    if ((serviceUuids == null || serviceUuids.Length == 0 || advertisement.Services.Any(s => serviceUuids.Contains(s.Id)))
-                        && (deviceFilter == null || deviceFilter(device)))
+                    if (serviceUuids == null || serviceUuids.Length == 0 || advertisement.Services.Any(s => serviceUuids.Contains(s.Id)))
                     {
                         _discovered.Add(device);
                         DeviceDiscovered?.Invoke(this, new DeviceEventArgs { Device = device });
                     }
                 }
                 await Task.Delay(ScanTimeout, token);
-                IsScanning = false;
-                ScanTimeoutElapsed?.Invoke(this, EventArgs.Empty);
             }
             catch (OperationCanceledException)
             {
@@ -244,14 +235,12 @@ namespace Plugin.BLE
 
         public Guid Id { get; }
         public string Name { get; private set; }
-        public int Rssi { get; private set; }
         public DeviceState State { get; set; }
         public IList<AdvertisementRecord> AdvertisementRecords { get; private set; } = new List<AdvertisementRecord>();
 
         public void Update(Advertisement advertisement)
         {
             Name = advertisement.Name;
-            Rssi = advertisement.Rssi;
             AdvertisementRecords = new List<AdvertisementRecord> { new AdvertisementRecord(AdvertisementRecordType.ManufacturerSpecificData, advertisement.ManufacturerData) };
             _services = advertisement.Services;
         }
@@ -298,32 +287,24 @@ namespace Plugin.BLE
         }
 
         public Guid Id => _characteristic.Id;
-        public byte[] Value { get; private set; } = new byte[0];
-        public bool CanRead => _characteristic.CanRead;
-        public bool CanWrite => _characteristic.CanWrite;
 
         private string Path => "/" + _service.Device.Id + "/" + _service.Id + "/" + Id;
         private bool IsConnected => _service.Device.State == DeviceState.Connected;
 
         public async Task<byte[]> ReadAsync(CancellationToken cancellationToken = default)
         {
-            var response = CanRead && IsConnected ? await Radio.SendAsync(HttpMethod.Get, Path, null, cancellationToken) : null;
+            var response = _characteristic.CanRead && IsConnected ? await Radio.SendAsync(HttpMethod.Get, Path, null, cancellationToken) : null;
             if (response == null || !response.IsSuccessStatusCode)
             {
                 throw new CharacteristicReadException("Reading characteristic " + Id + " failed");
             }
-            return Value = await response.Content.ReadAsByteArrayAsync(cancellationToken);
+            return await response.Content.ReadAsByteArrayAsync(cancellationToken);
         }
 
         public async Task<bool> WriteAsync(byte[] data, CancellationToken cancellationToken = default)
         {
-            var response = CanWrite && IsConnected ? await Radio.SendAsync(HttpMethod.Post, Path, data, cancellationToken) : null;
-            if (response == null || !response.IsSuccessStatusCode)
-            {
-                return false;
-            }
-            Value = data;
-            return true;
+            var response = _characteristic.CanWrite && IsConnected ? await Radio.SendAsync(HttpMethod.Post, Path, data, cancellationToken) : null;
+            return response != null && response.IsSuccessStatusCode;
         }
     }
 }

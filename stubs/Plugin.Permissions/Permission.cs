@@ -14,7 +14,6 @@ namespace Plugin.Permissions.Abstractions
     /// </summary>
     public enum PermissionStatus
     {
-        Denied,
         Granted,
         Unknown
     }

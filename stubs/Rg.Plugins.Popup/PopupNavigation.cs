@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Rg.Plugins.Popup.Events;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -21,10 +20,9 @@ namespace Rg.Plugins.Popup
         }
 
         /// <summary>
-        /// Hardware back: the top popup handles it or is popped (true); with no popup the given
-        /// handler runs (false).
+        /// Hardware back: the top popup handles it or is popped; with no popup the given handler runs.
         /// </summary>
-        public static bool SendBackPressed(Action backPressedHandler = null)
+        public static void SendBackPressed(Action backPressedHandler)
         {
             var stack = PopupNavigation.Instance.PopupStack;
             if (stack.Count > 0)
@@ -33,10 +31,9 @@ namespace Rg.Plugins.Popup
                 {
                     PopupNavigation.Instance.PopAsync();
                 }
-                return true;
+                return;
             }
-            backPressedHandler?.Invoke();
-            return false;
+            backPressedHandler();
         }
     }
 }
@@ -45,9 +42,6 @@ namespace Rg.Plugins.Popup.Services
 {
     public interface IPopupNavigation
     {
-        event EventHandler<PopupNavigationEventArgs> Pushed;
-        event EventHandler<PopupNavigationEventArgs> Popped;
-
         IReadOnlyList<PopupPage> PopupStack { get; }
 
         Task PushAsync(PopupPage page, bool animate = true);
@@ -76,9 +70,6 @@ namespace Rg.Plugins.Popup.Services
     {
         private readonly List<PopupPage> _stack = new List<PopupPage>();
 
-        public event EventHandler<PopupNavigationEventArgs> Pushed;
-        public event EventHandler<PopupNavigationEventArgs> Popped;
-
         public IReadOnlyList<PopupPage> PopupStack => _stack.ToList();
 
         public Task PushAsync(PopupPage page, bool animate = true)
@@ -94,7 +85,6 @@ namespace Rg.Plugins.Popup.Services
                 page.Parent = mainPage;
                 page.NavigationProxy.Inner = mainPage.NavigationProxy;
                 page.SendAppearing();
-                Pushed?.Invoke(this, new PopupNavigationEventArgs(page, animate));
             });
         }
 
@@ -106,7 +96,7 @@ namespace Rg.Plugins.Popup.Services
                 {
                     throw new IndexOutOfRangeException("No Page in PopupStack");
                 }
-                Remove(_stack[_stack.Count - 1], animate);
+                Remove(_stack[_stack.Count - 1]);
             });
         }
 
@@ -120,7 +110,7 @@ namespace Rg.Plugins.Popup.Services
                 }
                 while (_stack.Count > 0)
                 {
-                    Remove(_stack[_stack.Count - 1], animate);
+                    Remove(_stack[_stack.Count - 1]);
                 }
             });
         }
@@ -133,16 +123,15 @@ namespace Rg.Plugins.Popup.Services
                 {
                     throw new InvalidOperationException("The page has not been pushed yet or has been removed already");
                 }
-                Remove(page, animate);
+                Remove(page);
             });
         }
 
-        private void Remove(PopupPage page, bool animate)
+        private void Remove(PopupPage page)
         {
             _stack.Remove(page);
             page.SendDisappearing();
             page.Parent = null;
-            Popped?.Invoke(this, new PopupNavigationEventArgs(page, animate));
         }
 
         private static Task OnMainThread(Action action)

@@ -34,14 +34,9 @@ namespace Rg.Plugins.Popup.Pages
         /// <summary>
         /// A tap on the background closes the popup when CloseWhenBackgroundIsClicked is true.
         /// </summary>
-        protected virtual bool OnBackgroundClicked()
-        {
-            return CloseWhenBackgroundIsClicked;
-        }
-
         public void SendBackgroundClick()
         {
-            if (OnBackgroundClicked())
+            if (CloseWhenBackgroundIsClicked)
             {
                 PopupNavigation.Instance.RemovePageAsync(this);
             }
@@ -80,26 +75,16 @@ namespace Rg.Plugins.Popup.Enums
 {
     public enum MoveAnimationOptions
     {
-        Center,
-        Left,
-        Right,
-        Top,
-        Bottom
+        Center
     }
 }
 
 namespace Rg.Plugins.Popup.Events
 {
+    /// <summary>
+    /// Popup navigation event data (DisconnectDialog imports this namespace).
+    /// </summary>
     public class PopupNavigationEventArgs : EventArgs
     {
-        public PopupNavigationEventArgs(Pages.PopupPage page, bool isAnimated)
-        {
-            Page = page;
-            IsAnimated = isAnimated;
-        }
-
-        public Pages.PopupPage Page { get; }
-
-        public bool IsAnimated { get; }
     }
 }

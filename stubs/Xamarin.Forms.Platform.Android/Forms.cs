@@ -19,17 +19,12 @@ namespace Xamarin.Forms
 {
     public static class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
-        public static Context Context { get; private set; }
-
         /// <summary>
         /// Sets Device.PlatformServices (main loop, timers, assemblies), Device.Info, idiom and a new
         /// animation ticker, and registers the system resources and the Application.Properties store.
         /// </summary>
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
             Device.PlatformServices = new AndroidPlatformServices(global::Android.App.Application.MainThread);
             Device.Info = new AndroidDeviceInfo();
             Ticker.SetDefault(null);
@@ -37,7 +32,6 @@ namespace Xamarin.Forms
             Device.SetFlowDirection(FlowDirection.LeftToRight);
             DependencyService.Register<ISystemResourcesProvider, AndroidSystemResourcesProvider>();
             DependencyService.Register<IDeserializer, AndroidDeserializer>();
-            IsInitialized = true;
         }
     }
 }
@@ -131,11 +125,11 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         /// <summary>
-        /// Shows the address on a browser screen over the app ("back" closes it).
+        /// The app opens no addresses (Device.OpenUri), so the stand-in phone has no browser.
         /// </summary>
         public void OpenUriAction(Uri uri)
         {
-            _loop.Post(() => SystemScreen.Current = new BrowserScreen(uri));
+            throw new NotSupportedException();
         }
 
         /// <summary>
@@ -323,33 +317,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Full(path)));
             return Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
-        }
-    }
-
-    /// <summary>
-    /// The phone's browser, showing the address it was asked to open.
-    /// </summary>
-    internal sealed class BrowserScreen : SystemScreen
-    {
-        private readonly Uri _uri;
-
-        public BrowserScreen(Uri uri)
-        {
-            _uri = uri;
-        }
-
-        public override string Title => "Browser";
-
-        public override IEnumerable<string> Lines => new[] { _uri.ToString(), "back" };
-
-        public override bool Handle(string command)
-        {
-            if (command.Trim().ToLowerInvariant() != "back")
-            {
-                return false;
-            }
-            SystemScreen.Current = null;
-            return true;
         }
     }
 }

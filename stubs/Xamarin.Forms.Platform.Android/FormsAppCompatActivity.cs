@@ -1,6 +1,4 @@
 // Stand-in for Xamarin.Forms.Platform.Android.FormsAppCompatActivity: hosts a Forms Application in an activity.
-using System;
-using Android.OS;
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -21,13 +19,8 @@ namespace Xamarin.Forms.Platform.Android
 
         protected void LoadApplication(Application application)
         {
-            _application = application ?? throw new ArgumentNullException(nameof(application));
+            _application = application;
             TextScreen.Current.Attach(application);
-        }
-
-        protected override void OnCreate(Bundle savedInstanceState)
-        {
-            base.OnCreate(savedInstanceState);
         }
 
         protected override void OnResume()

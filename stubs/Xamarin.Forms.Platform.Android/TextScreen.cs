@@ -29,7 +29,7 @@ namespace Xamarin.Forms.Platform.Android
     ///   toggle N              flip a switch or check box
     ///   time N HH:MM          set a time picker
     ///   back                  hardware back: closes an alert or popup, else pops the page
-    ///   alert yes|no|ok|TEXT  answer the open alert or action sheet (or name a button's text)
+    ///   alert yes|no|ok|TEXT  answer the open alert (or name a button's text)
     /// A system screen on top (SystemScreen.Current) gets every command first.
     /// All access runs on the main loop; Render, Execute and WaitFor may be called from any thread.
     /// </summary>
@@ -39,7 +39,7 @@ namespace Xamarin.Forms.Platform.Android
 
         private readonly object _subscriber = new object();
         private readonly List<Line> _lines = new List<Line>();
-        private readonly List<object> _alerts = new List<object>();
+        private readonly List<AlertArguments> _alerts = new List<AlertArguments>();
         private List<Page> _shown = new List<Page>();
         private Application _application;
         private StringBuilder _text;
@@ -61,7 +61,6 @@ namespace Xamarin.Forms.Platform.Android
             _alerts.Clear();
             _shown = new List<Page>();
             MessagingCenter.Subscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName, (page, args) => _alerts.Add(args));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(_subscriber, Page.ActionSheetSignalName, (page, args) => _alerts.Add(args));
             global::Android.App.Application.MainThread.ItemDone += SyncPages;
 
             // An empty item, so the main page appears even when nothing else is posted.
@@ -76,7 +75,6 @@ namespace Xamarin.Forms.Platform.Android
             }
             global::Android.App.Application.MainThread.ItemDone -= SyncPages;
             MessagingCenter.Unsubscribe<Page, AlertArguments>(_subscriber, Page.AlertSignalName);
-            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(_subscriber, Page.ActionSheetSignalName);
             foreach (var page in _shown.AsEnumerable().Reverse())
             {
                 page.SendDisappearing();
@@ -120,7 +118,7 @@ namespace Xamarin.Forms.Platform.Android
 
         private IEnumerable<Page> VisiblePages()
         {
-            var page = _application.NavigationProxy.ModalStack.LastOrDefault() ?? _application.MainPage;
+            var page = _application.MainPage;
             while (page != null)
             {
                 yield return page;
@@ -272,14 +270,6 @@ namespace Xamarin.Forms.Platform.Android
                     Add("[ " + args.Cancel + " ]", null, () => Answer(args, false), false);
                 }
             }
-            else if (alert is ActionSheetArguments sheet)
-            {
-                _text.AppendLine("--- choose: " + sheet.Title + " ---");
-                foreach (var button in new[] { sheet.Destruction }.Concat(sheet.Buttons ?? new string[0]).Concat(new[] { sheet.Cancel }).Where(b => b != null))
-                {
-                    Add("[ " + button + " ]", null, () => Answer(sheet, button), false);
-                }
-            }
         }
 
         /// <summary>
@@ -306,7 +296,7 @@ namespace Xamarin.Forms.Platform.Android
                 case null:
                     return;
                 case Label label:
-                    var text = (label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text)?.Trim();
+                    var text = label.Text?.Trim();
                     if (label.TextType == TextType.Html && text != null)
                     {
                         text = WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(text, @"<br\s*/?>", "\n"), "<[^>]*>", ""));
@@ -356,11 +346,7 @@ namespace Xamarin.Forms.Platform.Android
                         var index = i;
                         var cell = items[i];
                         Action rowTap = () => list.NotifyRowTapped(index, cell);
-                        if (cell is TextCell textCell)
-                        {
-                            Add(textCell.Text + (string.IsNullOrEmpty(textCell.Detail) ? "" : " - " + textCell.Detail) + " (tap)", list, rowTap, disabled || !cell.IsEnabled);
-                        }
-                        else if (cell is ViewCell viewCell)
+                        if (cell is ViewCell viewCell)
                         {
                             Walk(viewCell.View, rowTap, disabled || !cell.IsEnabled);
                         }
@@ -411,8 +397,6 @@ namespace Xamarin.Forms.Platform.Android
             {
                 case FileImageSource file:
                     return file.File;
-                case UriImageSource uri:
-                    return uri.Uri?.ToString();
                 case null:
                     return "-";
                 default:
@@ -451,16 +435,9 @@ namespace Xamarin.Forms.Platform.Android
             switch (verb)
             {
                 case "back":
-                    if (_alerts.FirstOrDefault() is object alert)
+                    if (_alerts.FirstOrDefault() is AlertArguments alert)
                     {
-                        if (alert is AlertArguments args)
-                        {
-                            Answer(args, false);
-                        }
-                        else
-                        {
-                            Answer((ActionSheetArguments)alert, ((ActionSheetArguments)alert).Cancel);
-                        }
+                        Answer(alert, false);
                     }
                     else
                     {
@@ -590,16 +567,6 @@ namespace Xamarin.Forms.Platform.Android
                 Answer(args, result.Value);
                 return "";
             }
-            if (alert is ActionSheetArguments sheet)
-            {
-                var button = new[] { sheet.Destruction, sheet.Cancel }.Concat(sheet.Buttons ?? new string[0]).FirstOrDefault(b => Same(answer, b));
-                if (button == null)
-                {
-                    return "the action sheet has no button " + answer;
-                }
-                Answer(sheet, button);
-                return "";
-            }
             return "no alert is open";
         }
 
@@ -609,12 +576,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         private void Answer(AlertArguments args, bool result)
-        {
-            _alerts.Remove(args);
-            args.SetResult(result);
-        }
-
-        private void Answer(ActionSheetArguments args, string result)
         {
             _alerts.Remove(args);
             args.SetResult(result);

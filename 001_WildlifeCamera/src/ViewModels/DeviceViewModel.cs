@@ -151,17 +151,7 @@ namespace WildlifeCamera.ViewModels
             {
                 using (var db = new DatabaseConnector())
                 {
-                    DbDevice device;
-                    try
-                    {
-                        device = await db.GetDeviceByIdAsync(DeviceId);
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        // The camera was deleted in its settings.
-                        RaiseOnMainThread(() => OnNavigateBackToStartPage?.Invoke(this, EventArgs.Empty));
-                        return;
-                    }
+                    var device = await db.GetDeviceByIdAsync(DeviceId);
 
                     // A new instance, so an image changed in the settings is loaded again.
                     DeviceImageSource = new DatabaseDeviceInfoImageSource { DeviceId = DeviceId };

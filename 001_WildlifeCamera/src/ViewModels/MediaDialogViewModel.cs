@@ -23,7 +23,7 @@ namespace WildlifeCamera.ViewModels
         private double _downloadingSingleValue;
         private double _downloadingTotalValue;
         private double _deletingTotalValue;
-        private object _filesSelectedCount;
+        private string _filesSelectedCount;
 
         #endregion
 
@@ -76,7 +76,7 @@ namespace WildlifeCamera.ViewModels
         /// The progress line, formatted with ProgressDialog_DownloadCount or
         /// ProgressDialog_DeleteCount.
         /// </summary>
-        public object FilesSelectedCount
+        public string FilesSelectedCount
         {
             get => _filesSelectedCount;
             set => SetProperty(ref _filesSelectedCount, value);

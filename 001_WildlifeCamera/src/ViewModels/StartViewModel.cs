@@ -86,7 +86,7 @@ namespace WildlifeCamera.ViewModels
                     var devices = await db.GetDevicesAsync();
 
                     DevicesCollection.Clear();
-                    DevicesCollection.AddRange(devices.Select(d => new StartDevice(d.DeviceMac, d.DeviceGuid, d.Id, d.Settings?.DeviceInfos?.Name ?? "", d.Password, new DatabaseDeviceInfoImageSource { DeviceId = d.Id })));
+                    DevicesCollection.AddRange(devices.Select(d => new StartDevice(d.DeviceMac, d.DeviceGuid, d.Id, d.Settings.DeviceInfos.Name, d.Password, new DatabaseDeviceInfoImageSource { DeviceId = d.Id })));
 
                     IsStartAddFirstPage = devices.Count == 0;
                     IsStartAddPage = devices.Count > 0;
@@ -108,7 +108,7 @@ namespace WildlifeCamera.ViewModels
 
             var args = await RestHelper.Instance.IsConnectedAsync()
                 ? new StartDeviceEventArgs(device.Id)
-                : new StartDeviceEventArgs(device.Id, true, device.DeviceMac, device.Name ?? "", device.DeviceGuid ?? "", device.Password ?? "");
+                : new StartDeviceEventArgs(device.Id, true, device.DeviceMac, device.Name, device.DeviceGuid, device.Password);
 
             RaiseOnMainThread(() => OnNavigateDevicePage?.Invoke(this, args));
         }

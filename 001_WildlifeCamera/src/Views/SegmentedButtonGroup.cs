@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Specialized;
 using Xamarin.Forms;
 
 namespace WildlifeCamera.Views
@@ -12,7 +11,7 @@ namespace WildlifeCamera.Views
     {
         #region Bindable Properties
 
-        public static readonly BindableProperty ItemsProperty = BindableProperty.Create(nameof(Items), typeof(IEnumerable), typeof(SegmentedButtonGroup), null, propertyChanged: OnItemsChanged);
+        public static readonly BindableProperty ItemsProperty = BindableProperty.Create(nameof(Items), typeof(IEnumerable), typeof(SegmentedButtonGroup), null, propertyChanged: (b, o, n) => ((SegmentedButtonGroup)b).Build());
         public static readonly BindableProperty SelectedIndexProperty = BindableProperty.Create(nameof(SelectedIndex), typeof(int), typeof(SegmentedButtonGroup), -1, BindingMode.TwoWay, propertyChanged: OnChanged);
         public static readonly BindableProperty LabelStyleProperty = BindableProperty.Create(nameof(LabelStyle), typeof(Style), typeof(SegmentedButtonGroup), null, propertyChanged: OnChanged);
         public static readonly BindableProperty SelectedColorProperty = BindableProperty.Create(nameof(SelectedColor), typeof(Color), typeof(SegmentedButtonGroup), Color.Default, propertyChanged: OnChanged);
@@ -57,21 +56,6 @@ namespace WildlifeCamera.Views
         #endregion
 
         #region Private Methods
-
-        private static void OnItemsChanged(BindableObject bindable, object oldValue, object newValue)
-        {
-            var group = (SegmentedButtonGroup)bindable;
-            if (oldValue is INotifyCollectionChanged oldItems)
-                oldItems.CollectionChanged -= group.OnCollectionChanged;
-            if (newValue is INotifyCollectionChanged newItems)
-                newItems.CollectionChanged += group.OnCollectionChanged;
-            group.Build();
-        }
-
-        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            Build();
-        }
 
         private static void OnChanged(BindableObject bindable, object oldValue, object newValue)
         {

@@ -25,7 +25,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1
     }
 
@@ -46,8 +45,6 @@ namespace Android.App
     public class Activity : Context
     {
         #region Properties
-
-        public Intent Intent { get; internal set; }
 
         public Window Window { get; } = new Window();
 

@@ -85,7 +85,7 @@ namespace Android.App
 
             var target = intent.Action == Intent.ActionChooser ? intent.GetExtra(Intent.ExtraIntent) as Intent : intent;
             if (target != null && target.Type != null && target.Type.StartsWith("image/")
-                && (target.Action == Intent.ActionOpenDocument || target.Action == Intent.ActionGetContent || target.Action == Intent.ActionPick))
+                && (target.Action == Intent.ActionOpenDocument || target.Action == Intent.ActionGetContent))
             {
                 ShowSystemScreen(caller, requestCode, done => new PictureChooser(intent.GetExtra(Intent.ExtraTitle) as string, done));
             }
@@ -144,7 +144,6 @@ namespace Android.App
         {
             Foreground?.PerformPause();
             var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
-            activity.Intent = intent;
             _activities.Add(activity);
             activity.PerformCreate();
             if (!activity.IsFinishing)

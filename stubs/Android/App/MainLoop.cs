@@ -47,11 +47,6 @@ namespace Android.App
         /// </summary>
         public event Action ItemDone;
 
-        /// <summary>
-        /// Raised for an exception that escaped a work item; Android would crash the app here.
-        /// </summary>
-        public event Action<Exception> Crashed;
-
         #endregion
 
         #region Methods
@@ -91,7 +86,7 @@ namespace Android.App
             Invoke<object>(() => { action(); return null; });
         }
 
-        public T Invoke<T>(Func<T> func, int timeoutMs = 30000)
+        public T Invoke<T>(Func<T> func)
         {
             if (IsCurrent)
             {
@@ -114,9 +109,9 @@ namespace Android.App
                     }
                     done.Set();
                 });
-                if (!done.Wait(timeoutMs))
+                if (!done.Wait(30000))
                 {
-                    throw new TimeoutException("The main thread did not answer within " + timeoutMs + " ms.");
+                    throw new TimeoutException("The main thread did not answer within 30000 ms.");
                 }
             }
 
@@ -152,7 +147,6 @@ namespace Android.App
                 catch (Exception e)
                 {
                     Console.Error.WriteLine("FATAL EXCEPTION: main\n" + e);
-                    Crashed?.Invoke(e);
                 }
             }
         }

@@ -8,7 +8,7 @@ using Android.Content;
 namespace Android.App
 {
     /// <summary>
-    /// Lists the pictures under $HOME/Pictures. Commands: "tap N" (or "pick N") chooses listed file N,
+    /// Lists the pictures under $HOME/Pictures. Commands: "tap N" chooses listed file N,
     /// "open PATH" chooses any image file (relative paths are taken from $HOME), "back" cancels.
     /// </summary>
     internal sealed class PictureChooser : SystemScreen
@@ -62,7 +62,7 @@ namespace Android.App
         {
             var parts = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
             var verb = parts.Length > 0 ? parts[0].ToLowerInvariant() : "";
-            if (verb == "back" || verb == "cancel")
+            if (verb == "back")
             {
                 _done(Result.Canceled, null);
                 return true;
@@ -73,7 +73,7 @@ namespace Android.App
             }
 
             string path = null;
-            if ((verb == "tap" || verb == "pick") && int.TryParse(parts[1], out var n) && n >= 1 && n <= _files.Count)
+            if (verb == "tap" && int.TryParse(parts[1], out var n) && n >= 1 && n <= _files.Count)
             {
                 path = _files[n - 1];
             }

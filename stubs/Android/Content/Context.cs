@@ -68,7 +68,6 @@ namespace Android.Content
         public const string ActionMediaScannerScanFile = "android.intent.action.MEDIA_SCANNER_SCAN_FILE";
         public const string ActionOpenDocument = "android.intent.action.OPEN_DOCUMENT";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraIntent = "android.intent.extra.INTENT";
@@ -79,7 +78,6 @@ namespace Android.Content
         #region Fields
 
         private readonly Dictionary<string, object> _extras = new Dictionary<string, object>();
-        private readonly List<string> _categories = new List<string>();
 
         #endregion
 
@@ -143,7 +141,6 @@ namespace Android.Content
 
         public Intent AddCategory(string category)
         {
-            _categories.Add(category);
             return this;
         }
 
@@ -170,8 +167,7 @@ namespace Android.Content.PM
     }
 
     /// <summary>
-    /// The stand-in phone's hardware: Bluetooth (classic and LE) and WiFi, unless a test removes
-    /// features from SystemFeatures.
+    /// The stand-in phone's hardware: Bluetooth (classic and LE) and WiFi.
     /// </summary>
     public class PackageManager
     {
@@ -179,7 +175,7 @@ namespace Android.Content.PM
         public const string FeatureBluetoothLe = "android.hardware.bluetooth_le";
         public const string FeatureWifi = "android.hardware.wifi";
 
-        public static HashSet<string> SystemFeatures { get; } = new HashSet<string> { FeatureBluetooth, FeatureBluetoothLe, FeatureWifi };
+        private static readonly HashSet<string> SystemFeatures = new HashSet<string> { FeatureBluetooth, FeatureBluetoothLe, FeatureWifi };
 
         public bool HasSystemFeature(string name)
         {

@@ -15,14 +15,7 @@ namespace Android.OS
     /// </summary>
     public enum BuildVersionCodes
     {
-        Kitkat = 19,
-        Lollipop = 21,
-        M = 23,
-        N = 24,
-        O = 26,
-        P = 28,
-        Q = 29,
-        R = 30
+        Q = 29
     }
 
     public static class Build

@@ -57,7 +57,7 @@ namespace Android.Provider
         public override bool Handle(string command)
         {
             var parts = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length == 1 && (parts[0] == "back" || parts[0] == "cancel"))
+            if (parts.Length == 1 && parts[0] == "back")
             {
                 _done();
                 return true;

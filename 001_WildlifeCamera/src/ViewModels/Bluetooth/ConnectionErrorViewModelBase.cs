@@ -41,12 +41,9 @@ namespace WildlifeCamera.ViewModels.Bluetooth
 
         #region *** Private and Protected Methods ***
 
-        /// <summary>
-        /// ResultOk has no display name, so it leaves the text empty.
-        /// </summary>
         private void SetResultError(ResultEventArgs args, string tips)
         {
-            ErrorText = args.ResultCode == ErrorCodes.ResultOk ? string.Empty : args.ResultCode.GetEnumDisplayName();
+            ErrorText = args.ResultCode.GetEnumDisplayName();
             ConnectionHelpDialogTips = tips;
         }
 
