@@ -4,8 +4,10 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Plugin.CurrentActivity;
+using Rg.Plugins.Popup.Services;
 using WildlifeCamera.Droid.Helpers;
 using WildlifeCamera.Interfaces.Native;
+using WildlifeCamera.Pages;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -62,11 +64,26 @@ namespace WildlifeCamera.Droid
         }
 
         /// <summary>
-        /// Back closes the top popup first; without popups it goes to the Forms pages.
+        /// Back runs the CustomBackButtonCommand of the top popup, or without popups of the current
+        /// page, where one is set; otherwise it closes the top popup first, then goes to the Forms
+        /// pages.
         /// </summary>
         public override void OnBackPressed()
         {
-            Rg.Plugins.Popup.Popup.SendBackPressed(base.OnBackPressed);
+            var popups = PopupNavigation.Instance.PopupStack;
+            var page = (Xamarin.Forms.Application.Current?.MainPage as NavigationPage)?.CurrentPage;
+            var command = popups.Count > 0
+                ? (popups[popups.Count - 1] as BasePopupPage)?.CustomBackButtonCommand
+                : (page as BaseContentPage)?.CustomBackButtonCommand ?? (page as BaseTabbedPage)?.CustomBackButtonCommand;
+
+            if (command == null)
+            {
+                Rg.Plugins.Popup.Popup.SendBackPressed(base.OnBackPressed);
+            }
+            else if (command.CanExecute(null))
+            {
+                command.Execute(null);
+            }
         }
 
         /// <summary>

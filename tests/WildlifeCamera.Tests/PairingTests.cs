@@ -101,6 +101,26 @@ namespace WildlifeCamera.Tests
             }
         }
 
+        /// <summary>
+        /// The phone's back button on the Bluetooth success page runs the page's back command,
+        /// which leaves the wizard for the start page; the camera is stored only after the WiFi
+        /// steps, so none is listed.
+        /// </summary>
+        [Fact]
+        public void BackAfterBluetoothPairingReturnsToTheStartPage()
+        {
+            using (var session = new CameraSession())
+            {
+                session.StartPairing(CameraSession.Password);
+                session.App.WaitFor(AppResources.Ble_Wizard_Step_5_Headline_Ok, 30);
+
+                session.App.Execute("back");
+
+                session.App.WaitFor(AppResources.Main_Add_First_Device, 30);
+                Assert.IsType<Pages.StartPage>(OnMainThread(TopPage));
+            }
+        }
+
         private static void AssertSettingsAreTheCameras(CameraSession session, Models.Database.DbSettings settings)
         {
             var camera = session.Camera.Settings;

@@ -109,8 +109,7 @@ namespace WildlifeCamera.Pages
         }
 
         /// <summary>
-        /// No shown code executes this command; it is only stored here for bindings and for
-        /// whatever handles the back button.
+        /// MainActivity executes this command when the phone's back button is pressed.
         /// </summary>
         public static readonly BindableProperty CustomBackButtonCommandProperty =
             BindableProperty.Create(
