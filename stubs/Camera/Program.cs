@@ -1,4 +1,4 @@
-// Stand-in for the wildlife cameras in range, as a program: dotnet run --project stubs/Camera -- --port 8080 --camera NAME,MAC,PASSWORD,MEDIA_DIR ...
+// Stand-in for the wildlife cameras in range, as a program: dotnet run --project stubs/Camera -- --port 8080 --camera NAME,MAC,PASSWORD,MEDIA_DIR[,WIFI_VERSION] ...
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -24,7 +24,7 @@ namespace CameraStandIn
             }
             if (args.Length % 2 != 0 || cameras.Count == 0)
             {
-                Console.Error.WriteLine("Usage: --port 8080 --camera NAME,MAC,PASSWORD,MEDIA_DIR [--camera ...]");
+                Console.Error.WriteLine("Usage: --port 8080 --camera NAME,MAC,PASSWORD,MEDIA_DIR[,WIFI_VERSION] [--camera ...]");
                 return 2;
             }
 

@@ -44,16 +44,22 @@ namespace CameraStandIn
         }
 
         /// <summary>
-        /// Reads "NAME,MAC,PASSWORD,MEDIA_DIR"; the MAC as 12 hex digits or in colon form.
+        /// Reads "NAME,MAC,PASSWORD,MEDIA_DIR[,WIFI_VERSION]"; the MAC as 12 hex digits or in colon
+        /// form, the WiFi firmware version (default as shipped) as in Version_Wifi.txt.
         /// </summary>
         public static VirtualCamera Parse(string spec)
         {
-            var parts = spec.Split(',', 4);
-            if (parts.Length != 4)
+            var parts = spec.Split(',', 5);
+            if (parts.Length < 4)
             {
-                throw new FormatException("Expected NAME,MAC,PASSWORD,MEDIA_DIR: " + spec);
+                throw new FormatException("Expected NAME,MAC,PASSWORD,MEDIA_DIR[,WIFI_VERSION]: " + spec);
             }
-            return new VirtualCamera(parts[0], Convert.FromHexString(parts[1].Replace(":", "")), parts[2], parts[3]);
+            var camera = new VirtualCamera(parts[0], Convert.FromHexString(parts[1].Replace(":", "")), parts[2], parts[3]);
+            if (parts.Length == 5)
+            {
+                camera.WifiVersion = Version.Parse(parts[4]).ToString();
+            }
+            return camera;
         }
 
         #region State
