@@ -64,9 +64,9 @@ namespace WildlifeCamera.Droid
         }
 
         /// <summary>
-        /// Back runs the CustomBackButtonCommand of the top popup, or without popups of the current
-        /// page, where one is set; otherwise it closes the top popup first, then goes to the Forms
-        /// pages.
+        /// Back runs the CustomBackButtonCommand of the top popup or, without popups, of the current
+        /// page; a press while that command is throttled is dropped. Where none is set, back closes
+        /// the top popup first; without popups it goes to the Forms pages.
         /// </summary>
         public override void OnBackPressed()
         {
