@@ -80,15 +80,16 @@ namespace WildlifeCamera.Tests
         #endregion
 
         /// <summary>
-        /// Lists two photos and one video with names and dates; a selected photo and video are
-        /// downloaded into the gallery (photo byte-equal, video as a readable MP4), and the same
-        /// photo downloaded again gets a new name.
+        /// Lists two photos and two videos (one named in lower case) with names and dates; a
+        /// selected photo and both videos are downloaded into the gallery (photo byte-equal, videos
+        /// as readable MP4s), and the same photo downloaded again gets a new name.
         /// </summary>
         [Fact]
         public void DownloadsPhotoAndVideoIntoGallery()
         {
             using (var session = new CameraSession())
             {
+                File.Copy(Path.Combine(session.MediaDir, "MOV0001.AVI"), Path.Combine(session.MediaDir, "MOV0002.avi"));
                 var screen = OpenMediaList(session);
                 var pictures = Path.Combine(session.App.Home, "Pictures", "Wildlife");
                 var movies = Path.Combine(session.App.Home, "Movies", "Wildlife");
@@ -99,33 +100,37 @@ namespace WildlifeCamera.Tests
                 Assert.DoesNotContain("MOV0001.AVI", screen);
                 TapFile(session, "IMG0001.JPG");
                 session.App.Execute("tap tab: " + AppResources.Overview_Videos_Many);
-                screen = session.App.WaitFor("MOV0001.AVI (tap)", 30);
-                Assert.Equal(" ", CheckBoxes(screen));
+                screen = session.App.WaitFor("MOV0002.avi (tap)", 30);
+                Assert.Equal("  ", CheckBoxes(screen));
                 AssertShowsFile(screen, session, "MOV0001.AVI");
                 TapFile(session, "MOV0001.AVI");
+                TapFile(session, "MOV0002.avi");
 
                 SelectDialog(session, AppResources.Media_SelectDialog_DownloadSelected);
-                session.App.WaitFor(s => !s.Contains(Popup) && Directory.Exists(movies) && Directory.GetFiles(movies).Length == 1, 60);
+                session.App.WaitFor(s => !s.Contains(Popup) && Directory.Exists(movies) && Directory.GetFiles(movies).Length == 2, 60);
 
                 var photo = Path.Combine(pictures, "IMG0001.JPG");
                 Assert.Equal(File.ReadAllBytes(Path.Combine(session.MediaDir, "IMG0001.JPG")), File.ReadAllBytes(photo));
-                var video = Directory.GetFiles(movies).Single();
-                Assert.EndsWith(".mp4", video, StringComparison.OrdinalIgnoreCase);
-                var ffprobe = Process.Start(new ProcessStartInfo("ffprobe", $"-v error -show_entries stream=codec_type -of csv=p=0 \"{video}\"") { RedirectStandardOutput = true });
-                var streams = ffprobe.StandardOutput.ReadToEnd();
-                ffprobe.WaitForExit();
-                Assert.Equal(0, ffprobe.ExitCode);
-                Assert.Contains("video", streams);
+                foreach (var video in Directory.GetFiles(movies))
+                {
+                    Assert.EndsWith(".mp4", video, StringComparison.OrdinalIgnoreCase);
+                    var ffprobe = Process.Start(new ProcessStartInfo("ffprobe", $"-v error -show_entries stream=codec_type -of csv=p=0 \"{video}\"") { RedirectStandardOutput = true });
+                    var streams = ffprobe.StandardOutput.ReadToEnd();
+                    ffprobe.WaitForExit();
+                    Assert.Equal(0, ffprobe.ExitCode);
+                    Assert.Contains("video", streams);
+                }
 
                 // Again, the photo alone.
                 TapFile(session, "MOV0001.AVI");
-                session.App.WaitFor(s => CheckBoxes(s) == " ", 30);
+                TapFile(session, "MOV0002.avi");
+                session.App.WaitFor(s => CheckBoxes(s) == "  ", 30);
                 SelectDialog(session, AppResources.Media_SelectDialog_DownloadSelected);
                 session.App.WaitFor(s => !s.Contains(Popup) && Directory.GetFiles(pictures).Length == 2, 60);
 
                 var second = Directory.GetFiles(pictures).Single(f => f != photo);
                 Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(second));
-                Assert.Single(Directory.GetFiles(movies));
+                Assert.Equal(2, Directory.GetFiles(movies).Length);
             }
         }
 

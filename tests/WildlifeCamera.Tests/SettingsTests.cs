@@ -199,17 +199,20 @@ namespace WildlifeCamera.Tests
 
         /// <summary>
         /// New name, notes and a picture chosen in the picker are stored (the picture scaled to
-        /// 300 px); the new name goes to the camera too, and the app returns to the start page.
+        /// 300 px, or kept when it is 300 px wide already); the new name goes to the camera too, and
+        /// the app returns to the start page.
         /// </summary>
-        [Fact]
-        public void DeviceInformationSavesNameNotesAndResizedImage()
+        [Theory]
+        [InlineData(1200, 900, 225)]
+        [InlineData(300, 200, 200)]
+        public void DeviceInformationSavesNameNotesAndResizedImage(int width, int height, int storedHeight)
         {
             using (var session = new CameraSession())
             {
                 var app = OpenSettings(session, AppResources.SettingsMain_DeviceInformations, AppResources.SettingsDeviceInfos_Title);
                 var screen = app.WaitFor("\"" + session.Camera.Name + "\"", 30);
                 var picture = Path.Combine(app.Home, "deer.jpg");
-                using (var bitmap = new SKBitmap(1200, 900))
+                using (var bitmap = new SKBitmap(width, height))
                 {
                     File.WriteAllBytes(picture, bitmap.Encode(SKEncodedImageFormat.Jpeg, 80).ToArray());
                 }
@@ -227,7 +230,7 @@ namespace WildlifeCamera.Tests
                 Assert.Equal(("Garden2", "Oak by the pond"), (infos.Name, infos.Notes));
                 using (var image = SKBitmap.Decode(Convert.FromBase64String(infos.Image)))
                 {
-                    Assert.Equal((300, 225), (image.Width, image.Height));
+                    Assert.Equal((300, storedHeight), (image.Width, image.Height));
                 }
                 Assert.Equal("Garden2", (string)session.Camera.Settings["name"]);
             }

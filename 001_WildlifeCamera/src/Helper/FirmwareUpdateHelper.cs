@@ -159,8 +159,8 @@ namespace WildlifeCamera.Helper
 
         public async Task<bool> CheckNeedsImportantWifiUpdateAsync()
         {
-            _cancelToken = new CancellationTokenSource();
-            _tokenList.Add(_cancelToken);
+            var cancelToken = new CancellationTokenSource();
+            _tokenList.Add(cancelToken);
 
             try
             {
@@ -168,16 +168,18 @@ namespace WildlifeCamera.Helper
                 // current version is also in _firmwaresNeedingUpdate.
                 if (await GetWifiFirmwareInfoAsync())
                 {
-                    string wifiCurrentVersion = (await RestHelper.Instance.GetWifiFirmwareAsync(_cancelToken.Token)).Version;
+                    string wifiCurrentVersion = (await RestHelper.Instance.GetWifiFirmwareAsync(cancelToken.Token)).Version;
 
-                    _tokenList.Remove(_cancelToken);
+                    _tokenList.Remove(cancelToken);
 
                     return _firmwaresNeedingUpdate.Contains(wifiCurrentVersion);
                 }
+
+                _tokenList.Remove(cancelToken);
             }
             catch (Exception)
             {
-                _tokenList.Remove(_cancelToken);
+                _tokenList.Remove(cancelToken);
             }
 
             return false;

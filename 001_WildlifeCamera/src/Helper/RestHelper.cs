@@ -89,7 +89,7 @@ namespace WildlifeCamera.Helper
             }
             if (idList.Count == 0)
             {
-                throw new ArgumentException("idList", "Filelist for REST call cannot be empty");
+                throw new ArgumentException("Filelist for REST call cannot be empty", "idList");
             }
 
             await _restApi.DeleteFiles(idList, cancellationToken, NeededMacAddress);
@@ -101,7 +101,7 @@ namespace WildlifeCamera.Helper
             // sent.
             if (idFile <= 0)
             {
-                throw new ArgumentException("idFile", "FileID for REST call must be greater than 0");
+                throw new ArgumentException("FileID for REST call must be greater than 0", "idFile");
             }
 
             var thumbnail = await _restApi.GetThumb(idFile, cancellationToken, NeededMacAddress);
@@ -114,7 +114,7 @@ namespace WildlifeCamera.Helper
         {
             if (idFile <= 0)
             {
-                throw new ArgumentException("idFile", "FileID for REST call must be greater than 0");
+                throw new ArgumentException("FileID for REST call must be greater than 0", "idFile");
             }
 
             var file = await _restApi.GetFile(idFile, cancellationToken, NeededMacAddress);
@@ -130,7 +130,7 @@ namespace WildlifeCamera.Helper
         {
             if (timeInfo == null)
             {
-                throw new ArgumentException("timeInfo", "TimeInfo for REST call cannot be NULL");
+                throw new ArgumentNullException("timeInfo", "TimeInfo for REST call cannot be NULL");
             }
 
             await _restApi.PostTime(timeInfo, cancellationToken, NeededMacAddress);
@@ -187,7 +187,7 @@ namespace WildlifeCamera.Helper
             }
             if (methodName.Length == 0)
             {
-                throw new ArgumentException("methodName", "REST method name cannot be empty");
+                throw new ArgumentException("REST method name cannot be empty", "methodName");
             }
 
             Debug.WriteLine("RestHelper/" + methodName + " Exception");
@@ -229,6 +229,7 @@ namespace WildlifeCamera.Helper
                 else
                 {
                     System.Diagnostics.Debug.WriteLine("Wildlife: No Ping Response within Timeout");
+                    cancellationTokenSource.Cancel();
                     return false;
                 }
             }
@@ -236,6 +237,10 @@ namespace WildlifeCamera.Helper
             {
                 System.Diagnostics.Debug.WriteLine("Wildlife: Ping Exception occured");
                 return false;
+            }
+            finally
+            {
+                cancellationTokenSource.Dispose();
             }
         }
 

@@ -93,11 +93,16 @@ namespace WildlifeCamera.Helper
                 // Start the throttling timer
                 _throttleTimer.Start();
 
-                // Execute the command
-                _executeDelegate(parameter);
-
-                // Release the lock
-                _throttleLock.Release();
+                try
+                {
+                    // Execute the command
+                    _executeDelegate(parameter);
+                }
+                finally
+                {
+                    // Release the lock
+                    _throttleLock.Release();
+                }
 
                 CanExecuteChanged?.Invoke(this, null);
             }

@@ -45,10 +45,9 @@ namespace WildlifeCamera.Helper
             var translation = ResMgr.Value.GetString(Text, ci);
             if (translation == null)
             {
-                // A missing key fails loudly instead of showing an empty label. ci.Name is read
-                // here, so on platforms where ci is null this line throws NullReferenceException
-                // instead.
-                throw new ArgumentException(String.Format("Key '{0}' was not found in resources '{1}' for culture '{2}'.", Text, ResourceId, ci.Name), "Text");
+                // A missing key fails loudly instead of showing an empty label; where ci is null
+                // the culture is left blank.
+                throw new ArgumentException(String.Format("Key '{0}' was not found in resources '{1}' for culture '{2}'.", Text, ResourceId, ci?.Name), "Text");
             }
 
             return translation;

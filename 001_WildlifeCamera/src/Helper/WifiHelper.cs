@@ -46,7 +46,7 @@ namespace WildlifeCamera.Helper
 
         public Task<bool> NativeConnectWifi(string ssid, string password, bool useWPA)
         {
-            return DependencyService.Get<IWifi>().NativeConnectWifi(ssid, password, true);
+            return DependencyService.Get<IWifi>().NativeConnectWifi(ssid, password, useWPA);
         }
 
         public void DisconnectWifi(string ssid)

@@ -41,16 +41,16 @@ namespace WildlifeCamera.Models
 			DeviceGuid = device.Id.ToString();
 			DeviceName = device.Name;
 
-			// If several manufacturer-specific records are advertised, the last one wins for both
-			// fields.
+			// If several manufacturer-specific records holding a MAC are advertised, the last one
+			// wins for both fields.
 			foreach (var p in device.AdvertisementRecords)
 			{
-				if (p.Type == Plugin.BLE.Abstractions.AdvertisementRecordType.ManufacturerSpecificData)
+				if (p.Type == Plugin.BLE.Abstractions.AdvertisementRecordType.ManufacturerSpecificData && p.Data.Length >= 8)
 				{
 					ManufacturerSpecificData = p.Data;
 					DeviceMac = new byte[6];
 					// Takes bytes 2..7 of the record as the MAC; a record shorter than 8 bytes
-					// makes Array.Copy throw.
+					// holds none and is passed over.
 					Array.Copy(p.Data, 2, DeviceMac, 0, 6);
 				}
 			}
@@ -73,7 +73,7 @@ namespace WildlifeCamera.Models
 			if (other == null)
 				return false;
 
-			if (other.DeviceGuid == DeviceGuid && other.ManufacturerSpecificData.SequenceEqual(ManufacturerSpecificData))
+			if (other.DeviceGuid == DeviceGuid && System.Collections.StructuralComparisons.StructuralEqualityComparer.Equals(other.ManufacturerSpecificData, ManufacturerSpecificData))
 			{
 				return true;
 			}

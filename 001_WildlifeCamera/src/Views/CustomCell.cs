@@ -71,7 +71,7 @@ namespace WildlifeCamera.Views
                         if (i == 0 && bc.Item1 != null) md = bc.Item1.Data.Id;
                         else if (i == 1 && bc.Item2 != null) md = bc.Item2.Data.Id;
                         else if (i == 2 && bc.Item3 != null) md = bc.Item3.Data.Id;
-                        else return;
+                        else continue;
                         (c as CachedImage).Source = new DatabaseFileInfoThumbnailImageSource()
                         {
                             FileInfoId = md

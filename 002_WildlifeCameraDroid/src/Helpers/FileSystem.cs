@@ -56,9 +56,9 @@ namespace WildlifeCamera.Droid.Helpers
             }
 
             var buffer = new byte[4096];
-            using (var fs = new FileStream(filePath, FileMode.Create))
+            using (restStream)
             {
-                using (restStream)
+                using (var fs = new FileStream(filePath, FileMode.Create))
                 {
                     double written = 0;
                     while (true)
@@ -119,22 +119,22 @@ namespace WildlifeCamera.Droid.Helpers
                 System.IO.File.Delete(sourceFilePath);
             }
 
-            // Case-sensitive: only an upper-case ".AVI" is renamed; otherwise source and
-            // destination names match and the destination gets a prefix.
-            itemName = itemName.Replace(".AVI", ".mp4");
+            // ".AVI" in any case is renamed; otherwise source and destination names match and the
+            // destination gets a prefix.
+            itemName = itemName.Replace(".AVI", ".mp4", StringComparison.OrdinalIgnoreCase);
 
             var destinationFilePath = System.IO.Path.Combine(publicDirectory, capturesDirectory, itemName);
 
-            while (IsFileAvailable(destinationFilePath))
+            while (IsFileAvailable(destinationFilePath) || destinationFilePath == sourceFilePath)
             {
                 var newGuid = Guid.NewGuid();
                 destinationFilePath = System.IO.Path.Combine(publicDirectory, capturesDirectory, newGuid.ToString().Substring(0, 4) + "-" + itemName);
             }
 
             var buffer = new byte[8192];
-            using (var fs = new FileStream(sourceFilePath, FileMode.Create))
+            using (restStream)
             {
-                using (restStream)
+                using (var fs = new FileStream(sourceFilePath, FileMode.Create))
                 {
                     double written = 0;
                     while (true)

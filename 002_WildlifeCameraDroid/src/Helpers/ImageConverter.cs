@@ -39,7 +39,11 @@ namespace WildlifeCamera.Droid.Helpers
             // Sizes are truncated to whole pixels; a result of 0 makes CreateScaledBitmap throw.
             var scaledBitmap = Bitmap.CreateScaledBitmap(image, (int)oldwidth, (int)oldheigth, true);
 
-            image.Recycle();
+            // An image of the target size comes back as the same bitmap, which is recycled below.
+            if (scaledBitmap != image)
+            {
+                image.Recycle();
+            }
 
             using (MemoryStream ms = new MemoryStream())
             {

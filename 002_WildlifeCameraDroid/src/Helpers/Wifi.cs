@@ -23,14 +23,14 @@ namespace WildlifeCamera.Droid.Helpers
 
         /// <summary>
         /// Adds the network and joins it; true once the phone is on that network. ssid and
-        /// password come formatted (GetFormattedSSID, GetFormattedPassword); the camera's network
-        /// is always WPA.
+        /// password come formatted (GetFormattedSSID, GetFormattedPassword); without WPA no key is
+        /// sent.
         /// </summary>
         public Task<bool> NativeConnectWifi(string ssid, string password, bool useWPA)
         {
             return Task.Run(() =>
             {
-                var netId = _wifiManager.AddNetwork(new WifiConfiguration { Ssid = ssid, PreSharedKey = password });
+                var netId = _wifiManager.AddNetwork(new WifiConfiguration { Ssid = ssid, PreSharedKey = useWPA ? password : null });
                 _wifiManager.Disconnect();
                 return _wifiManager.EnableNetwork(netId, true) && _wifiManager.ConnectionInfo.SSID == ssid;
             });

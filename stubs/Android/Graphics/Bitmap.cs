@@ -22,13 +22,18 @@ namespace Android.Graphics
         public int Height => _native.Height;
 
         /// <summary>
-        /// Width or height below 1 throws, as on Android.
+        /// Width or height below 1 throws, and the source's own size returns the source itself, as
+        /// on Android.
         /// </summary>
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
         {
             if (dstWidth <= 0 || dstHeight <= 0)
             {
                 throw new ArgumentException("width and height must be > 0");
+            }
+            if (dstWidth == src.Width && dstHeight == src.Height)
+            {
+                return src;
             }
             var info = new SKImageInfo(dstWidth, dstHeight, src._native.ColorType, src._native.AlphaType);
             return new Bitmap(src._native.Resize(info, filter ? SKFilterQuality.Medium : SKFilterQuality.None));
