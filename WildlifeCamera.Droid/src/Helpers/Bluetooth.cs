@@ -13,16 +13,13 @@ namespace WildlifeCamera.Droid.Helpers
         /// </summary>
         public void EnableBluetooth()
         {
-            bool blueToothSettingAdapterIsOn = false;
-
             BluetoothAdapter blAdapter = BluetoothAdapter.DefaultAdapter;
             if (blAdapter != null)
             {
                 if (!blAdapter.IsEnabled)
                 {
-                    // Enable only starts the switch; the result says whether it began, not that
-                    // the adapter is on.
-                    blueToothSettingAdapterIsOn = blAdapter.Enable();
+                    // Enable only starts the switch; it does not wait until the adapter is on.
+                    blAdapter.Enable();
                 }
             }
         }
@@ -32,14 +29,12 @@ namespace WildlifeCamera.Droid.Helpers
         /// </summary>
         public void DisableBluetooth()
         {
-            bool blueToothSettingAdapterIsOn = false;
-
             BluetoothAdapter blAdapter = BluetoothAdapter.DefaultAdapter;
             if (blAdapter != null)
             {
                 if (blAdapter.IsEnabled)
                 {
-                    blueToothSettingAdapterIsOn = blAdapter.Disable();
+                    blAdapter.Disable();
                 }
             }
         }

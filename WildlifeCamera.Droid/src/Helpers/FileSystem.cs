@@ -74,9 +74,7 @@ namespace WildlifeCamera.Droid.Helpers
                         written += read;
                         // Fraction from 0 to 1, e.g. 2048 of 8192 bytes gives 0.25. If itemSize is
                         // smaller than the real length it passes 1; if it is 0 it is infinity.
-                        double by = written / itemSize;
-
-                        status?.Invoke(by);
+                        status?.Invoke(written / itemSize);
                     }
                 }
             }
@@ -148,9 +146,7 @@ namespace WildlifeCamera.Droid.Helpers
                         await fs.WriteAsync(buffer, 0, read);
 
                         written += read;
-                        double by = written / itemSize;
-
-                        status?.Invoke(by);
+                        status?.Invoke(written / itemSize);
                     }
                 }
             }

@@ -17,27 +17,27 @@ namespace WildlifeCamera.Droid.Helpers
 
             var image = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length, options);
 
-            float oldheigth = 0;
-            float oldwidth = 0;
+            float newHeight = 0;
+            float newWidth = 0;
 
-            var _heigth = image.Height;
-            var _width  = image.Width;
+            var imageHeight = image.Height;
+            var imageWidth = image.Width;
 
-            if (_heigth > _width)
+            if (imageHeight > imageWidth)
             {
-                oldheigth = height;
-                float x = (_heigth / height);
-                oldwidth = (_width / x);
+                newHeight = height;
+                float ratio = (imageHeight / height);
+                newWidth = (imageWidth / ratio);
             }
             else
             {
-                oldwidth = width;
-                float y = (_width / width);
-                oldheigth = (_heigth / y);
+                newWidth = width;
+                float ratio = (imageWidth / width);
+                newHeight = (imageHeight / ratio);
             }
 
             // Sizes are truncated to whole pixels; a result of 0 makes CreateScaledBitmap throw.
-            var scaledBitmap = Bitmap.CreateScaledBitmap(image, (int)oldwidth, (int)oldheigth, true);
+            var scaledBitmap = Bitmap.CreateScaledBitmap(image, (int)newWidth, (int)newHeight, true);
 
             // An image of the target size comes back as the same bitmap, which is recycled below.
             if (scaledBitmap != image)
