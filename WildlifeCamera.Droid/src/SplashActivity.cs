@@ -3,7 +3,6 @@ using AuditApp.Android;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using WildlifeCamera.Droid;
 using Xamarin.Forms.Platform.Android;
 using WildlifeCamera.Resources.Localization;
 

@@ -1,8 +1,6 @@
 using Android.Runtime;
 using Android.Views;
-using Android.Widget;
 using System;
-using WildlifeCamera.Droid.Renderers;
 using WildlifeCamera.Views;
 
 namespace WildlifeCamera.Droid.Helpers
@@ -25,7 +23,7 @@ namespace WildlifeCamera.Droid.Helpers
 
         #endregion
 
-        #region IOnClickListerner
+        #region IOnClickListener
 
         /// <summary>
         /// Flips the bound Forms checkbox directly, so every tap toggles its bindable IsChecked.

@@ -5,7 +5,6 @@ using Android.App;
 using Android.OS;
 using Android.Runtime;
 using Java.IO;
-using Java.Nio;
 using WildlifeCamera.Interfaces.Native;
 using WildlifeCamera.Models;
 
@@ -40,7 +39,7 @@ namespace WildlifeCamera.Droid.Helpers
 
 
 
-        #region IImagePerformer
+        #region IVideoConverter
 
         public event EventHandler<VideoConverterProgressEventArgs> Progress;
         public event EventHandler<VideoConverterMessageEventArgs> Message;

@@ -1,4 +1,4 @@
-// Stand-in for Java.Lang.Object, Java.IO.File, Java.Nio and Java.Util.Locale.
+// Stand-in for Java.Lang.Object, Java.IO.File and Java.Util.Locale.
 using System.Globalization;
 using System.IO;
 
@@ -68,16 +68,6 @@ namespace Java.IO
             }
             return false;
         }
-    }
-}
-
-namespace Java.Nio
-{
-    /// <summary>
-    /// Base of the NIO buffers (VideoConverter imports this namespace).
-    /// </summary>
-    public abstract class Buffer : Lang.Object
-    {
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for Android.Views (View, Window, WindowManagerFlags), Android.Widget and Android.Runtime.ResourceIdManager.
+// Stand-in for Android.Views (View, Window, WindowManagerFlags) and Android.Runtime.ResourceIdManager.
 using System;
 
 namespace Android.Views
@@ -33,16 +33,6 @@ namespace Android.Views
         {
             Flags &= ~flags;
         }
-    }
-}
-
-namespace Android.Widget
-{
-    /// <summary>
-    /// The check box widget (CustomCheckBoxClickListener imports this namespace).
-    /// </summary>
-    public class CheckBox : Views.View
-    {
     }
 }
 
