@@ -13,7 +13,7 @@ namespace WildlifeCamera.Droid.Helpers
         {
             Intent intent;
             // API 19 adds the document picker; older versions use the generic content picker.
-            if ((int) Build.VERSION.SdkInt >= 19)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 intent = new Intent(Intent.ActionOpenDocument);
                 intent.AddCategory(Intent.CategoryOpenable);

@@ -9,7 +9,7 @@ namespace WildlifeCamera.Droid.Helpers
 {
     public class Wifi : IWifi
     {
-        private readonly WifiManager _wifiManager = WifiManager.Instance;
+        private readonly WifiManager _wifiManager = (WifiManager)Android.App.Application.Context.GetSystemService(Context.WifiService);
 
         public bool SupportsWifi()
         {

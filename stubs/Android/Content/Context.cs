@@ -12,9 +12,19 @@ namespace Android.Content
     /// </summary>
     public abstract class Context
     {
+        public const string WifiService = "wifi";
+
         public PackageManager PackageManager { get; } = new PackageManager();
 
         public ContentResolver ContentResolver { get; } = new ContentResolver();
+
+        /// <summary>
+        /// The stand-in has one system service, the WiFi manager.
+        /// </summary>
+        public object GetSystemService(string name)
+        {
+            return name == WifiService ? Net.Wifi.WifiManager.Instance : null;
+        }
 
         public void StartActivity(Intent intent)
         {

@@ -15,6 +15,7 @@ namespace Android.OS
     /// </summary>
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
         Q = 29
     }
 
