@@ -210,7 +210,9 @@ namespace WildlifeCamera.Tests
             using (var session = new CameraSession())
             {
                 var app = OpenSettings(session, AppResources.SettingsMain_DeviceInformations, AppResources.SettingsDeviceInfos_Title);
-                var screen = app.WaitFor("\"" + session.Camera.Name + "\"", 30);
+                // The entries are enabled only once the page has seen the camera connected.
+                var name = "\"" + session.Camera.Name + "\"";
+                var screen = app.WaitFor(s => s.Contains(name) && !s.Contains(name + " (disabled)"), 30);
                 var picture = Path.Combine(app.Home, "deer.jpg");
                 using (var bitmap = new SKBitmap(width, height))
                 {
