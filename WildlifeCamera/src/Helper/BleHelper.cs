@@ -130,8 +130,7 @@ namespace WildlifeCamera.Helper
 
         public async Task RefreshBluetoothStateAsync()
         {
-            var refreshBtReturn = GetBluetoothStateAsync();
-            var state = await refreshBtReturn;
+            var state = await GetBluetoothStateAsync();
 
             if (state == BluetoothState.Off || state == BluetoothState.TurningOff)
             {

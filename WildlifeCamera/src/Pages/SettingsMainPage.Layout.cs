@@ -3,7 +3,6 @@ using WildlifeCamera.Helper;
 using WildlifeCamera.ViewModels.Settings;
 
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera.Pages
 {
@@ -125,7 +124,7 @@ namespace WildlifeCamera.Pages
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 	}
 }

@@ -31,7 +31,7 @@ namespace WildlifeCamera.Pages
 
 		private async void ShowErrorAsync(object sender, CustomErrorEventArgs e)
 		{
-			string errorMessage = ErrorHelper.ReportError((CustomErrorEventArgs)e);
+			string errorMessage = ErrorHelper.ReportError(e);
 			await DisplayAlert(AppResources.Error_Title, errorMessage, AppResources.Error_OK);
 		}
 

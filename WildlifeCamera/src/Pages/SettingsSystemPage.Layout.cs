@@ -3,7 +3,6 @@ using WildlifeCamera.Helper;
 using WildlifeCamera.ViewModels.Settings;
 using WildlifeCamera.Views;
 using Xamarin.Forms;
-using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera.Pages
 {
@@ -253,7 +252,7 @@ namespace WildlifeCamera.Pages
             var extension = new TranslateExtension { Text = key };
             // The markup extension is called directly with a null service provider, so it must not
             // depend on the provider to resolve the key.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
     }
 }
