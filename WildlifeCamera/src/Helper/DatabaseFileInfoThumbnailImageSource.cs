@@ -56,16 +56,16 @@ namespace WildlifeCamera.Helper
             Stream = (t) => GetStream(t, fileInfoId);
         }
 
-        private async Task<Stream> GetStream(CancellationToken cancellationToken, int? FileInfoId)
+        private async Task<Stream> GetStream(CancellationToken cancellationToken, int? fileInfoId)
         {
-            // With no FileInfoId this empty stream is returned unchanged.
+            // With no fileInfoId this empty stream is returned unchanged.
             MemoryStream ms = new MemoryStream();
 
             using (var db = new DatabaseConnector())
             {
-                if (FileInfoId.HasValue)
+                if (fileInfoId.HasValue)
                 {
-                    DbFileInfo dbFileInfo = await db.GetFileInfoByIdAsync(FileInfoId.Value);
+                    DbFileInfo dbFileInfo = await db.GetFileInfoByIdAsync(fileInfoId.Value);
 
                     // Only an empty Thumbnail triggers a download. Once a thumbnail is stored,
                     // this file never asks the camera again.

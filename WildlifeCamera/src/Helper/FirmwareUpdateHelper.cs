@@ -38,7 +38,7 @@ namespace WildlifeCamera.Helper
         /// Returns false on any failure, such as no reply, cancellation or an unparsable version,
         /// so false means either up to date or unknown.
         /// </summary>
-        public async Task<bool> GetWifiFirmwareInfoAsync()
+        public async Task<bool> IsWifiUpdateAvailableAsync()
         {
             string wifiCurrentVersion = "";
             string wifiAvailableVersion = "";
@@ -166,7 +166,7 @@ namespace WildlifeCamera.Helper
             {
                 // This only returns true when the shipped firmware is newer and the camera's
                 // current version is also in _firmwaresNeedingUpdate.
-                if (await GetWifiFirmwareInfoAsync())
+                if (await IsWifiUpdateAvailableAsync())
                 {
                     string wifiCurrentVersion = (await RestHelper.Instance.GetWifiFirmwareAsync(cancelToken.Token)).Version;
 

@@ -65,9 +65,9 @@ namespace WildlifeCamera.Helper
             double maxY = scrollView.ContentSize.Height - scrollView.Height;
             // Margin in units so that positions just short of the end already count as the bottom,
             // e.g. with maxY 500 any ScrollY above 468 gives false.
-            double scrollHelp = 32;
+            double bottomMargin = 32;
 
-            bool notAtBottom = e.ScrollY + scrollHelp <= maxY;
+            bool notAtBottom = e.ScrollY + bottomMargin <= maxY;
             if (ScrolledCommand != null && ScrolledCommand.CanExecute(notAtBottom))
                 ScrolledCommand.Execute(notAtBottom);
         }

@@ -62,7 +62,7 @@ namespace WildlifeCamera.Helper
             }
         }
 
-        private void TaskCompleted(Task old)
+        private void TaskCompleted(Task completedTask)
         {
             // Set can execute to true so that the command can be executed again
             _canExecute = true;

@@ -21,7 +21,7 @@ namespace WildlifeCamera.Pages
         public static readonly BindableProperty SafeAreaProperty =
             BindableProperty.Create(nameof(SafeArea), typeof(bool), typeof(BaseContentPage),
                 true, defaultBindingMode: BindingMode.OneWay,
-                propertyChanged: AnyChanged);
+                propertyChanged: OnSafeAreaChanged);
 
         public bool SafeArea
         {
@@ -80,14 +80,14 @@ namespace WildlifeCamera.Pages
         /// </summary>
         public BaseContentPage()
         {
-            AnyChanged(this, null, null);
+            OnSafeAreaChanged(this, null, null);
         }
 
         /// <summary>
         /// Shared by the constructor and the SafeArea change callback; both old and new values are
         /// ignored and the current SafeArea is read instead.
         /// </summary>
-        private static void AnyChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void OnSafeAreaChanged(BindableObject bindable, object oldValue, object newValue)
         {
             BaseContentPage self = (BaseContentPage)bindable;
             iOsConfig.SetUseSafeArea(self.On<iOS>(), self.SafeArea);

@@ -21,7 +21,7 @@ namespace WildlifeCamera.Pages
         public static readonly BindableProperty SafeAreaProperty =
             BindableProperty.Create(nameof(SafeArea), typeof(bool), typeof(BasePopupPage),
                 true, defaultBindingMode: BindingMode.OneWay,
-                propertyChanged: AnyChanged);
+                propertyChanged: OnSafeAreaChanged);
 
         public bool SafeArea
         {
@@ -80,14 +80,14 @@ namespace WildlifeCamera.Pages
         /// </summary>
         public BasePopupPage()
         {
-            AnyChanged(this, null, null);
+            OnSafeAreaChanged(this, null, null);
         }
 
         /// <summary>
         /// Reads the current SafeArea rather than newValue, so the constructor can call it with
         /// nulls.
         /// </summary>
-        private static void AnyChanged(BindableObject bindable, object oldValue, object newValue)
+        private static void OnSafeAreaChanged(BindableObject bindable, object oldValue, object newValue)
         {
             BasePopupPage self = (BasePopupPage)bindable;
             iOsConfig.SetUseSafeArea(self.On<iOS>(), self.SafeArea);

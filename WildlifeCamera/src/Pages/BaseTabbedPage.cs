@@ -20,7 +20,7 @@ namespace WildlifeCamera.Pages
         }
         /// <summary>
         /// Defaults to true, so pages lay out inside the iOS safe area unless a screen opts out;
-        /// each change is forwarded to the platform setting by AnyChanged.
+        /// each change is forwarded to the platform setting by OnSafeAreaChanged.
         /// </summary>
         public static readonly BindableProperty SafeAreaProperty = BindableProperty.Create(
             nameof(SafeArea),
@@ -28,7 +28,7 @@ namespace WildlifeCamera.Pages
             typeof(BaseTabbedPage),
             true,
             BindingMode.TwoWay,
-            propertyChanged: AnyChanged);
+            propertyChanged: OnSafeAreaChanged);
 
         /// <summary>
         /// Gets or sets the create command.
@@ -142,7 +142,7 @@ namespace WildlifeCamera.Pages
             // Bindable property defaults do not raise propertyChanged, so the default SafeArea of
             // true would never reach the iOS platform setting without this explicit call at
             // construction.
-            AnyChanged(this, null, null);
+            OnSafeAreaChanged(this, null, null);
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace WildlifeCamera.Pages
         /// the old and new values are ignored and the current property value is read instead, which
         /// is why the constructor can pass nulls.
         /// </summary>
-        static void AnyChanged(BindableObject bindable, object oldValue, object newValue)
+        static void OnSafeAreaChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var page = (BaseTabbedPage)bindable;
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(page.On<Xamarin.Forms.PlatformConfiguration.iOS>(), page.SafeArea);

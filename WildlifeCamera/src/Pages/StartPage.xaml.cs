@@ -25,7 +25,7 @@ namespace WildlifeCamera.Pages
 	        // itself never holds a reference to Navigation.
 	        _vm.OnNavigateAppInfoPage     += NavigateAppInfoPageAsync;
 	        _vm.OnNavigateWizardPage      += NavigateWizardPageAsync;
-	        _vm.OnNavigateDevicePage      += NavigatDevicePageAsync;
+	        _vm.OnNavigateDevicePage      += NavigateDevicePageAsync;
 	    }
 
 	    protected override void OnAppearing()
@@ -64,7 +64,7 @@ namespace WildlifeCamera.Pages
 	        await Navigation.PushAsync(new Bluetooth.BluetoothAddStep0());
 	    }
 
-	    private async void NavigatDevicePageAsync(object sender, StartDeviceEventArgs e)
+	    private async void NavigateDevicePageAsync(object sender, StartDeviceEventArgs e)
 	    {
 	        // A camera that is not connected goes through the reconnect flow first, which gets the
 	        // MAC, GUID and password it needs to connect again.

@@ -56,10 +56,10 @@ namespace WildlifeCamera.Views
             SelectableFileInfoMultiple bc = BindingContext as SelectableFileInfoMultiple;
             var abslayout = View as AbsoluteLayout;
             int i = 0;
-            int md = -1;
-            foreach (var I in abslayout.Children)
+            int fileInfoId = -1;
+            foreach (var slot in abslayout.Children)
             {
-                foreach (var c in (I as AbsoluteLayout).Children)
+                foreach (var c in (slot as AbsoluteLayout).Children)
                 {
                     if (c.GetType() == typeof(CachedImage))
                     {
@@ -68,13 +68,13 @@ namespace WildlifeCamera.Views
                         {
                             return;
                         }
-                        if (i == 0 && bc.Item1 != null) md = bc.Item1.Data.Id;
-                        else if (i == 1 && bc.Item2 != null) md = bc.Item2.Data.Id;
-                        else if (i == 2 && bc.Item3 != null) md = bc.Item3.Data.Id;
+                        if (i == 0 && bc.Item1 != null) fileInfoId = bc.Item1.Data.Id;
+                        else if (i == 1 && bc.Item2 != null) fileInfoId = bc.Item2.Data.Id;
+                        else if (i == 2 && bc.Item3 != null) fileInfoId = bc.Item3.Data.Id;
                         else continue;
                         (c as CachedImage).Source = new DatabaseFileInfoThumbnailImageSource()
                         {
-                            FileInfoId = md
+                            FileInfoId = fileInfoId
                         };
                     }
                 }

@@ -11,7 +11,7 @@ namespace WildlifeCamera.Interfaces.Native
     public interface IFileSystem
     {
         string GetDatabasePath();
-        bool IsFileAvailable(string PathFromDb);
+        bool IsFileAvailable(string path);
         /// <summary>
         /// itemSize is the expected byte count, which lets the progress shown through SaveStatus be
         /// compared against it.
