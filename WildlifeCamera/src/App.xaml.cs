@@ -1,9 +1,6 @@
-using System.Security.Cryptography;
 using Xamarin.Forms;
 using WildlifeCamera.Pages;
-using WildlifeCamera.ViewModels;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using WildlifeCamera.Models;
 using Xamarin.Forms.Xaml;
 
 namespace WildlifeCamera

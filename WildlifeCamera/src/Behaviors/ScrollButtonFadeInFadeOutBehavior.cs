@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using WildlifeCamera.Interfaces.Native;
 
 namespace WildlifeCamera.Behaviors
 {

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using DI = Xamarin.Forms.DependencyService;
 
 namespace WildlifeCamera.Pages
 {

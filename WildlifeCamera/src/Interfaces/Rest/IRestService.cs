@@ -9,7 +9,7 @@ using System.Net.Http;
 namespace WildlifeCamera.Interfaces.Rest
 {
     /// <summary>
-    /// Refit client for the camera's HTTP API over its Wi-Fi. Every call sends the phone's MAC in
+    /// Refit client for the camera's HTTP API over its Wi-Fi. Every call sends the camera's MAC in
     /// X-If-Mac and takes a token for timeouts.
     /// </summary>
     [Headers("Content-Type: application/json")]
