@@ -29,11 +29,11 @@ namespace Android.App
     }
 
     /// <summary>
-    /// The application object: Context is the application context, MainThread the UI loop.
+    /// The application object: Context is the application context (there from process start), MainThread the UI loop.
     /// </summary>
     public class Application : Context
     {
-        public static Context Context { get; internal set; }
+        public static Context Context { get; internal set; } = new Application();
 
         public static MainLoop MainThread { get; internal set; }
     }
