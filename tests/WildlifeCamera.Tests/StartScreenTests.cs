@@ -2,6 +2,8 @@ using System;
 using WildlifeCamera.Helper;
 using WildlifeCamera.Models.Database;
 using WildlifeCamera.Resources.Localization;
+using WildlifeCamera.ViewModels;
+using Xamarin.Forms;
 using Xunit;
 
 namespace WildlifeCamera.Tests
@@ -17,7 +19,10 @@ namespace WildlifeCamera.Tests
         {
             using (var app = new AppHarness())
             {
-                var screen = app.WaitFor(AppResources.Main_Add_First_Device);
+                // The hint shows before the first load has let go of the page's appearing command.
+                var screen = app.WaitFor(s => s.Contains(AppResources.Main_Add_First_Device)
+                    && Application.Current.MainPage.Navigation.NavigationStack[0].BindingContext is StartViewModel start
+                    && start.AppearingCommand.CanExecute(null));
                 Assert.Contains("# " + AppResources.Main_Title, screen);
 
                 using (var db = new DatabaseConnector())
