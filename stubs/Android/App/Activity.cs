@@ -33,7 +33,7 @@ namespace Android.App
     /// </summary>
     public class Application : Context
     {
-        public static Context Context { get; internal set; } = new Application();
+        public static Context Context { get; } = new Application();
 
         public static MainLoop MainThread { get; internal set; }
     }

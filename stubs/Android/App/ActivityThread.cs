@@ -36,7 +36,6 @@ namespace Android.App
         {
             Stop();
             Application.MainThread = new MainLoop();
-            Application.Context = new Application();
             // The app's own files folder (what MyDocuments names on the phone) always exists.
             System.IO.Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.DoNotVerify));
             var intent = new Intent(Application.Context, launcherActivity);
